@@ -1,0 +1,290 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+using Aspose.Email.Outlook.Pst;
+
+namespace NorreRen
+{
+    public partial class frmMainControl : Form
+    {
+        /// <summary>
+        /// Converts the source mailboxes to Pst
+        /// </summary>
+        private void ConvertMailboxes()
+        {
+            try
+            {
+                if (keepFoldersCheckBox.Checked == false)
+                {
+                    outputFolderPath = outputPathTextBox.Text;
+                    currentOutputPath = outputFolderPath;
+
+                    notesVersionText = saveFileDialog.FileName;
+                    currentStorage = PersonalStorage.Create(outputPathTextBox.Text.Trim(), FileFormatVersion.Unicode);
+                    currentStorage.Store.ChangeDisplayName(notesVersionText);
+                }
+                for (int iCountMailboxs = 0; iCountMailboxs < srcMboxFiles.Count; iCountMailboxs++)
+                {
+                    // Any failure inside one mailbox is swallowed, and the loop moves on to the
+                    // next source.
+                    try
+                    {
+                        // Cleared for every mailbox; CheckPstSize sets it when it rolls over to a
+                        // new file.
+                        isRunning = false;
+                        if (cancelRequested == true)
+                        {
+                            break;
+                        }
+                        PersonalStorage pst_Read = null;
+                        string strFileMailboxName = string.Empty;
+
+                        int iFoundSlash = srcMboxFiles[iCountMailboxs].ToString().LastIndexOf('\\');
+                        if (iFoundSlash != -1)
+                        {
+                            strFileMailboxName = srcMboxFiles[iCountMailboxs].ToString().Substring(iFoundSlash + 1);
+                            // Drops the last four characters, assuming a four-character extension
+                            // such as ".pst", so "C:\mail\box.pst" gives "box". A file name
+                            // shorter than four characters throws here, and that mailbox is
+                            // skipped.
+                            strFileMailboxName = strFileMailboxName.Substring(0, strFileMailboxName.Length - 4);
+                        }
+                        FolderInfo folderInfo_Write = null;
+                        if (keepFoldersCheckBox.Checked == true)
+                        {
+                            // In per-file mode the previous mailbox's storage is closed before a
+                            // new one is created for this mailbox.
+                            if (currentStorage != null)
+                            {
+                                currentStorage.Dispose();
+                            }
+                            string strFileTemp = outputPathTextBox.Text.Substring(0, outputPathTextBox.Text.Length - 4) + "_" + strFileMailboxName + ".pst";
+                            for (int i = 0; i < 100; i++)
+                            {
+                                // The suffix builds on the previous attempt rather than replacing
+                                // it, so "box" is tried as "box_0", then "box_0_1", then
+                                // "box_0_1_2". After 100 taken names, the last candidate is used.
+                                strFileMailboxName = strFileMailboxName + "_" + i.ToString();
+                                strFileTemp = outputPathTextBox.Text.Substring(0, outputPathTextBox.Text.Length - 4) + "_" + strFileMailboxName + ".pst";
+
+                                if (!File.Exists(strFileTemp))
+                                {
+                                    break;
+                                }
+                            }
+                            string strFileDisplayNameTemp = saveFileDialog.FileName + "_" + strFileMailboxName;
+                            outputFolderPath = strFileTemp;
+                            currentOutputPath = outputFolderPath;
+
+                            notesVersionText = strFileDisplayNameTemp;
+                            currentStorage = PersonalStorage.Create(strFileTemp.Trim(), FileFormatVersion.Unicode);
+                            currentStorage.Store.ChangeDisplayName(strFileDisplayNameTemp);
+                            folderInfo_Write = currentStorage.RootFolder;
+                        }
+                        else
+                        {
+                            try
+                            {
+                                folderInfo_Write = currentStorage.RootFolder.AddSubFolder(strFileMailboxName);
+                            }
+                            catch
+                            {
+                                // A failed AddSubFolder, for example when the name already exists,
+                                // is retried once with the mailbox index appended. A second
+                                // failure skips this mailbox.
+                                strFileMailboxName = strFileMailboxName + "_" + iCountMailboxs.ToString();
+                                folderInfo_Write = currentStorage.RootFolder.AddSubFolder(strFileMailboxName);
+                            }
+                        }
+                        currentSourcePath = srcMboxFiles[iCountMailboxs].ToString();
+                        pst_Read = PersonalStorage.FromFile(srcMboxFiles[iCountMailboxs].ToString());
+                        ReadFolderStructure(0, pst_Read.RootFolder, pst_Read, folderInfo_Write, "", srcMboxFiles[iCountMailboxs].ToString(), "");
+                        pst_Read.Dispose();
+                    }
+                    catch
+                    {
+                    }
+                }
+                // Closes the last storage written, whether combined, per-mailbox or rollover.
+                if (currentStorage != null)
+                {
+                    currentStorage.Dispose();
+                }
+
+                string strResult;
+                if (cancelRequested == true)
+                    strResult = "Operation Undertaken";
+                else
+                    strResult = "Conversion Ready";
+
+                string strOutputPath = outputPathTextBox.Text.Trim();
+                if (keepFoldersCheckBox.Checked == true || keepHierarchyCheckBox.Checked == true)
+                {
+                    // The reported path assumes the "_01" suffix, so "out.pst" is shown as
+                    // "out_01.pst".
+                    strOutputPath = strOutputPath.Substring(0, strOutputPath.Length - 4);
+                    strOutputPath = strOutputPath + "_01.pst";
+                }
+                strResult = strResult + "\r\n" + "Output Path = " + strOutputPath;
+                string strOutputFolder = string.Empty;
+                int iLastSlash = outputPathTextBox.Text.LastIndexOf('\\');
+                if (iLastSlash != -1)
+                {
+                    strOutputFolder = outputPathTextBox.Text.Substring(0);
+                    // Keeps the trailing backslash: "C:\x\out.pst" gives "C:\x\". With no
+                    // backslash the folder stays empty and Explorer is not opened.
+                    strOutputFolder = strOutputFolder.Remove(iLastSlash + 1);
+                }
+                ButtonsCreation();
+                TopMostMessageBox.Show(strResult, strMessageBoxCaption);
+                if (blDemo)
+                {
+                    strResult = "We suggest you to download full Mbox2Pst Converter To Convert.";
+
+                    DialogResult messageBox = TopMostMessageBox.Show(strResult, strMessageBoxCaption);
+                }
+                if (Directory.Exists(strOutputFolder))
+                {
+                    Process processInstance = Process.Start("explorer", strOutputFolder);
+                }
+
+                // A failure to launch the viewer is ignored.
+                try
+                {
+                    Process.Start(GetOpenOffice(outputPathTextBox.Text.Trim()));
+
+                }
+                catch
+                { }
+
+            }
+            catch (Exception excErr1)
+            {
+                DialogResult messageBox = MessageBox.Show(excErr1.Message);
+                ButtonsCreation();
+            }
+        }
+
+        /// <summary>
+        /// Controlla se la dimensione massima del file pst è rispettata
+        /// </summary>
+        public void CheckPstSize(ref FolderInfo folderInfo_Write, string strTreePath, string strCurrentFolder, FolderInfo folderInfo)
+        {
+            // Any failure here is swallowed, and conversion continues with whatever storage is
+            // current.
+            try
+            {
+                FileInfo fileInfo = new FileInfo(currentOutputPath);
+                // 2147483648 is 2 GiB. Any currentFolderIndex other than 0, 1 or 2 keeps this
+                // default.
+                long maxlen = 2147483648;
+                if (currentFolderIndex == 0)
+                {
+                    maxlen = 2147483648; //2GB
+                }
+                else if (currentFolderIndex == 1)
+                    maxlen = 5368709120; //5GB 
+                else if (currentFolderIndex == 2)
+                    maxlen = 10737418240; //10GB
+
+                // Measures the file on disk at currentOutputPath, so the check only sees data
+                // already written there.
+                if (fileInfo.Length > maxlen)
+                {
+                    isRunning = true;
+                    selectedFormat++;
+                    // The full file is closed before its successor is created, and currentStorage
+                    // then points at the new file.
+                    currentStorage.Dispose();
+                    string strValue = outputFolderPath;
+                    // The name is always derived from outputFolderPath, not from the previous
+                    // rollover, so numbers do not nest. For example, "C:\x\out_box_0.pst" with
+                    // selectedFormat 2 gives "C:\x\out_box_0_2.pst".
+                    strValue = strValue.Remove(strValue.Length - 4, 4);
+                    strValue = strValue + "_" + selectedFormat.ToString() + ".pst";
+                    currentOutputPath = strValue;
+                    currentStorage = PersonalStorage.Create(strValue, FileFormatVersion.Unicode);
+                    string strValueDisplayName = notesVersionText + "_" + selectedFormat.ToString();
+                    currentStorage.Store.ChangeDisplayName(strValueDisplayName);
+
+                    string strFileMailboxName = string.Empty;
+                    int iFoundSlash = currentSourcePath.LastIndexOf('\\');
+                    if (iFoundSlash != -1)
+                    {
+                        strFileMailboxName = currentSourcePath.Substring(iFoundSlash + 1);
+                        strFileMailboxName = strFileMailboxName.Substring(0, strFileMailboxName.Length - 4);
+                    }
+                    try
+                    {
+                        // The subfolder named after the source mailbox is recreated in the new
+                        // file. If that fails, folderInfo_Write is left unchanged.
+                        FolderInfo Folder_Write = currentStorage.RootFolder.AddSubFolder(strFileMailboxName);
+                        folderInfo_Write = Folder_Write;
+                        currentFolderInfo = folderInfo_Write;
+                    }
+                    catch { }
+                    try
+                    {
+                        // Rebuilds the backslash-separated strCurrentFolder path under the new
+                        // mailbox folder, reusing subfolders that already exist. For example,
+                        // "Inbox\Work\A" yields Inbox, then Work, then A.
+                        string subString = strCurrentFolder;
+                        int iFoundFolder = 1;
+                        while (iFoundFolder != -1)
+                        {
+                            iFoundFolder = subString.IndexOf('\\');
+                            if (iFoundFolder != -1)
+                            {
+                                string checkCurrentMailFolder = subString.Substring(0, iFoundFolder);
+                                FolderInfo cerCurrentMailFolder = folderInfo_Write.GetSubFolder(checkCurrentMailFolder);
+                                if (cerCurrentMailFolder == null)
+                                    folderInfo_Write = folderInfo_Write.AddSubFolder(checkCurrentMailFolder);
+                                else
+                                    folderInfo_Write = cerCurrentMailFolder;
+                                subString = subString.Remove(0, iFoundFolder + 1);
+                            }
+                            else
+                            {
+                                FolderInfo currentMailFolder = folderInfo_Write.GetSubFolder(subString);
+                                if (currentMailFolder == null)
+                                {
+                                    // Only the leaf folder takes a container class. Contact
+                                    // classes match by prefix, while appointments must match
+                                    // exactly, and everything else gets a plain folder.
+                                    if (folderInfo.ContainerClass.IndexOf("IPF.Contact", 0) == 0)
+                                    {
+                                        FolderInfo currMailFolder = folderInfo_Write.AddSubFolder(subString, "IPF.Contact");
+                                        folderInfo_Write = currMailFolder;
+                                        break;
+                                    }
+                                    if (folderInfo.ContainerClass == "IPF.Appointment")
+                                    {
+                                        FolderInfo currMailFolder = folderInfo_Write.AddSubFolder(subString, "IPF.Appointment");
+                                        folderInfo_Write = currMailFolder;
+                                        break;
+                                    }
+                                    FolderInfo currenFolder = folderInfo_Write.AddSubFolder(subString);
+                                    folderInfo_Write = currenFolder;
+                                    break;
+                                }
+                                else
+                                {
+                                    folderInfo_Write = currentMailFolder;
+                                    break;
+                                }
+                            }
+                        }
+                    }
+                    catch
+                    { }
+
+                }
+
+            }
+            catch
+            { };
+        }
+    }
+}
