@@ -137,7 +137,7 @@ namespace NorreRen
                     // backslash the folder stays empty and Explorer is not opened.
                     strOutputFolder = strOutputFolder.Remove(iLastSlash + 1);
                 }
-                ButtonsCreation();
+                ReSetForm();
                 TopMostMessageBox.Show(strResult, strMessageBoxCaption);
                 if (blDemo)
                 {
@@ -153,7 +153,7 @@ namespace NorreRen
                 // A failure to launch the viewer is ignored.
                 try
                 {
-                    Process.Start(GetOpenOffice(outputPathTextBox.Text.Trim()));
+                    Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
 
                 }
                 catch
@@ -163,7 +163,7 @@ namespace NorreRen
             catch (Exception excErr1)
             {
                 DialogResult messageBox = MessageBox.Show(excErr1.Message);
-                ButtonsCreation();
+                ReSetForm();
             }
         }
 

@@ -427,7 +427,7 @@ namespace NorreRen
                                         string strEmlSave = string.Empty;
                                         subject_msggg = BuildMailFileName(mailMessage, iProcessed);
                                         strEmlSave = folderPath + "\\" + subject_msggg + ".eml";
-                                        if (File.Exists(strEmlSave))
+                                        if (File.Exists(strEmlSave) || File.Exists(strEmlSave + ".txt"))
                                         {
                                             strEmlSave = string.Empty;
                                             strEmlSave = folderPath + "\\" + subject_msggg + "_" + iProcessed + ".eml";
@@ -1162,7 +1162,7 @@ namespace NorreRen
                                             mailMessage1.Save(strtemphtmlSave, Aspose.Email.Mail.SaveOptions.DefaultHtml);
                                             if (File.Exists(strtemphtmlSave))
                                             {
-                                                    if (folderInfo.ContainerClass == "IPF.Note")
+                                                    if (folderInfo.ContainerClass == "IPF.Contact")
                                                     {
                                                         try
                                                         {

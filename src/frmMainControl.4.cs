@@ -527,7 +527,7 @@ namespace NorreRen
                 ReSetForm();
 
 
-                System.Windows.Forms.DialogResult res = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                TopMostMessageBox.Show(msg, strMessageBoxCaption);
 
                 if (blDemo == true)
                 {

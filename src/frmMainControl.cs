@@ -8,10 +8,7 @@ using System.Collections;
 using System.IO;
 using Microsoft.Win32;
 using Aspose.Email.Outlook.Pst;
-using Aspose.Email.Exchange;
 using Aspose.Email.Outlook;
-using Aspose.Email.Mapi;
-using Aspose.Email.Exchange.Extractor;
 using SautinSoft;
 using System.Threading;
 using Aspose.Email.Mail;
@@ -354,7 +351,7 @@ namespace NorreRen
                     // locked.
                     string ErroMsg = StringTable.Get(788);
                     DialogResult result = TopMostMessageBox.Show(ErroMsg, strMessageBoxCaption, MessageBoxButtons.OK);
-                    enableControls();
+                    ReSetForm();
                     return;
                 }
 
@@ -434,7 +431,7 @@ namespace NorreRen
 
                 // Controls are re-enabled before the modal completion message, so the form is
                 // usable again whatever the user does with the dialog.
-                enableControls();
+                ReSetForm();
                 DialogResult dlgSureResult = TopMostMessageBox.Show(strCompleteMessage, strMessageBoxCaption);
                 // In demo mode a second message follows the completion message.
                 if (blDemo)
@@ -454,7 +451,7 @@ namespace NorreRen
                 // completion message already shown.
                 try
                 {
-                    System.Diagnostics.Process.Start(GetMainFolderName(outputPathTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
                 }
                 catch
                 {
@@ -466,10 +463,149 @@ namespace NorreRen
                 // Any error not caught above ends the run here, and controls are re-enabled so the
                 // form stays usable.
                 DialogResult dressult1 = System.Windows.Forms.MessageBox.Show(ex.Message);
-                enableControls();
+                ReSetForm();
             }
 
         }
 
+        /// <summary>
+        /// Adds the chosen stores to the run, and the tree path of each of their folders to
+        /// ListSelectedPath, which ReadFolderStructure checks before it writes a folder.
+        /// </summary>
+        private void browseButton_Click(object sender, EventArgs e)
+        {
+            if (openFileDialog.ShowDialog() != DialogResult.OK)
+                return;
+            if (ListSelectedPath == null)
+                ListSelectedPath = new List<string>();
+            foreach (string fileName in openFileDialog.FileNames)
+            {
+                // The conversions split paths at '\\', so the path is kept with backslashes.
+                string strStorePath = fileName.Replace('/', '\\');
+                srcMboxFiles.Add(strStorePath);
+                filesGrid.Rows.Add(strStorePath);
+                using (PersonalStorage pst = PersonalStorage.FromFile(strStorePath))
+                    ListFolderPaths(pst.RootFolder, strStorePath);
+            }
+            fileCountLabel.Text = "Stores: " + srcMboxFiles.Count;
+            inputPathTextBox.Text = string.Join("; ", (string[])srcMboxFiles.ToArray(typeof(string)));
+        }
+
+        /// <summary>
+        /// Adds the tree path of the folder and of every folder below it, built as
+        /// ReadFolderStructure builds strTreePath.
+        /// </summary>
+        private void ListFolderPaths(FolderInfo folderInfo, string strTreePath)
+        {
+            string folderName = folderInfo.DisplayName;
+            if (folderName.Length == 0)
+                folderName = "No_Name";
+            strTreePath = strTreePath + "\\" + folderName + "\t" + "Item Count" + " ( " + folderInfo.ContentCount.ToString() + " )";
+            ListSelectedPath.Add(strTreePath);
+            foreach (FolderInfo subFolder in folderInfo.GetSubFolders())
+                ListFolderPaths(subFolder, strTreePath);
+        }
+
+        /// <summary>
+        /// Runs the conversion of the chosen format on workerThread.
+        /// </summary>
+        private void startButton_Click(object sender, EventArgs e)
+        {
+            selectedSource = formatComboBox.SelectedIndex;
+            currentFolderIndex = pageSizeComboBox.SelectedIndex;
+            cancelRequested = false;
+            ReSetForm(false);
+            // One method for each item of formatComboBox, in the same order.
+            ThreadStart[] conversions = { ConvertMailboxes, ExtractPstFilesShallow, ExtractPstFiles, ExtractPstFiles, ExtractPstFilesDepthThree, ExtractPstFilesWithConcat, ExtractPstFilesDeep, ExtractPstFilesDepthThree, ExtractPstFilesForLoop, ExtractPstFilesWithWord, ExtractPstFilesWithWordForLoop, ExtractPstFilesToTarGz, ConvertMailboxes2 };
+            workerThread = new Thread(conversions[selectedSource]);
+            workerThread.IsBackground = true;
+            workerThread.Start();
+        }
+
+        private void cancelButton_Click(object sender, EventArgs e)
+        {
+            cancelRequested = true;
+        }
+
+        private void frmMainControl_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            cancelRequested = true;
+        }
+
+        private void InitializeWorker()
+        {
+            workerThread = null;
+            cancelRequested = false;
+            cancelButton.Enabled = false;
+        }
+
+        /// <summary>
+        /// Enables the form's controls after a run, or disables them for one; the cancel button
+        /// does the opposite.
+        /// </summary>
+        private void ReSetForm(bool enabled = true)
+        {
+            OnFormThread(delegate
+            {
+                browseButton.Enabled = enabled;
+                startButton.Enabled = enabled;
+                outputPathTextBox.Enabled = enabled;
+                optionsGroupBox.Enabled = enabled;
+                cancelButton.Enabled = !enabled;
+            });
+            UpdateProgress(enabled ? 0 : -1);
+        }
+
+        /// <summary>
+        /// Shows progress on the main bar; -1 shows that a run goes on for a time not known.
+        /// </summary>
+        private void UpdateProgress(int value)
+        {
+            OnFormThread(delegate { progressBar.Style = value == -1 ? ProgressBarStyle.Marquee : ProgressBarStyle.Blocks; });
+        }
+
+        /// <summary>
+        /// Shows the folder being converted and how many of its items are done.
+        /// </summary>
+        private void StatusPrintData(int count)
+        {
+            string text = statusText + "  (" + count + ")";
+            OnFormThread(delegate { statusLabel.Text = text; });
+        }
+
+        /// <summary>
+        /// Shows the archive step on the second bar: -1 while a folder is packed, -2 once its
+        /// archive is written.
+        /// </summary>
+        private void SetArchiveStatus(int status)
+        {
+            OnFormThread(delegate
+            {
+                secondaryProgressBar.Style = status == -1 ? ProgressBarStyle.Marquee : ProgressBarStyle.Blocks;
+                secondaryProgressBar.Value = status == -2 ? secondaryProgressBar.Maximum : 0;
+            });
+        }
+
+        /// <summary>
+        /// The output path to open after a run: the path itself where it exists, else the folder
+        /// that holds it.
+        /// </summary>
+        private string getValidStoragePath(string path)
+        {
+            if (File.Exists(path) || Directory.Exists(path))
+                return path;
+            return path.Substring(0, path.LastIndexOf('\\') + 1);
+        }
+
+        /// <summary>
+        /// Runs a control update on the form's thread, as the conversions run on workerThread.
+        /// </summary>
+        private void OnFormThread(MethodInvoker update)
+        {
+            if (InvokeRequired)
+                Invoke(update);
+            else
+                update();
+        }
     }
 }

@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using NorreRen;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace NorreRen.Tests
+{
+    /// <summary>
+    /// Drives the converter's window as a user does: stores chosen, a format and an output path
+    /// picked, Start pressed, and each message box read and closed.
+    /// </summary>
+    public sealed class Driver : IDisposable
+    {
+        public readonly frmMainControl Form = new frmMainControl { blDemo = true, blProfessionalEd = true };
+        public readonly string Root = Path.Combine(Path.GetTempPath(), "norreren-" + Guid.NewGuid().ToString("N"));
+        public readonly List<string> Messages = new List<string>();
+
+        static Driver()
+        {
+            // Windows Explorer's stand-in, which the runs start on their output folder.
+            string stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs"));
+            Environment.SetEnvironmentVariable("PATH", stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
+        }
+
+        public Driver()
+        {
+            Directory.CreateDirectory(Root);
+            Form.Show();
+        }
+
+        public T Get<T>(string field)
+        {
+            return (T)typeof(frmMainControl).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+        }
+
+        public object Call(string method, params object[] args)
+        {
+            return typeof(frmMainControl).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).Invoke(Form, args);
+        }
+
+        /// <summary>Writes a store and adds it to the run as the browse button does.</summary>
+        public string AddStore(string relativePath, string folders)
+        {
+            string path = Path.Combine(Root, relativePath);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, "<store name=\"Personal Folders\"><folder name=\"Top of Personal Folders\">" + folders + "</folder></store>");
+            string storePath = path.Replace('/', '\\');
+            Form.srcMboxFiles.Add(storePath);
+            if (Form.ListSelectedPath == null)
+                Form.ListSelectedPath = new List<string>();
+            using (Aspose.Email.Outlook.Pst.PersonalStorage pst = Aspose.Email.Outlook.Pst.PersonalStorage.FromFile(storePath))
+                Call("ListFolderPaths", pst.RootFolder, storePath);
+            return storePath;
+        }
+
+        /// <summary>Picks the format and the output path, presses Start and waits for the run.</summary>
+        public void Run(int format, string output)
+        {
+            Get<TextBox>("outputPathTextBox").Text = output;
+            Get<ComboBox>("formatComboBox").SelectedIndex = format;
+            Get<Button>("startButton").PerformClick();
+            Thread worker = Get<Thread>("workerThread");
+            DateTime limit = DateTime.Now.AddMinutes(2);
+            while (worker.IsAlive || Application.OpenForms.Count > 1)
+            {
+                Assert.True(DateTime.Now < limit, "the run did not end");
+                Application.DoEvents();
+                CloseMessageBoxes();
+                Thread.Sleep(20);
+            }
+            Application.DoEvents();
+        }
+
+        private void CloseMessageBoxes()
+        {
+            foreach (Form box in Application.OpenForms.Cast<Form>().ToList())
+            {
+                FieldInfo text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (text == null || box.Tag != null)
+                    continue;
+                box.Tag = "closing";
+                Messages.Add((string)text.GetValue(box));
+                box.BeginInvoke(new MethodInvoker(box.Close));
+            }
+        }
+
+        public string[] Files(string folder, string pattern)
+        {
+            return Directory.GetFiles(Path.Combine(Root, folder), pattern, SearchOption.AllDirectories).Select(f => f.Substring(Root.Length + 1)).OrderBy(f => f).ToArray();
+        }
+
+        public void Dispose()
+        {
+            Form.Dispose();
+            Directory.Delete(Root, true);
+        }
+    }
+}
