@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using NorreRen;
 using Xunit;
 
@@ -63,9 +65,19 @@ namespace NorreRen.Tests
         /// <summary>Picks the format and the output path, presses Start and waits for the run.</summary>
         public void Run(int format, string output)
         {
+            Start(format, output);
+            Wait();
+        }
+
+        public void Start(int format, string output)
+        {
             Get<TextBox>("outputPathTextBox").Text = output;
             Get<ComboBox>("formatComboBox").SelectedIndex = format;
             Get<Button>("startButton").PerformClick();
+        }
+
+        public void Wait()
+        {
             Thread worker = Get<Thread>("workerThread");
             DateTime limit = DateTime.Now.AddMinutes(2);
             while (worker.IsAlive || Application.OpenForms.Count > 1)
@@ -89,6 +101,23 @@ namespace NorreRen.Tests
                 Messages.Add((string)text.GetValue(box));
                 box.BeginInvoke(new MethodInvoker(box.Close));
             }
+        }
+
+        /// <summary>A message of the store format: its class, then names and values of its
+        /// properties; the name "attachment" adds an attachment of that file name.</summary>
+        public static string Message(string messageClass, params string[] namesAndValues)
+        {
+            XElement message = new XElement("message", new XAttribute("class", messageClass));
+            for (int i = 0; i < namesAndValues.Length; i += 2)
+                message.Add(namesAndValues[i] == "attachment"
+                    ? new XElement("attachment", new XAttribute("name", namesAndValues[i + 1]), Convert.ToBase64String(Encoding.UTF8.GetBytes("content of " + namesAndValues[i + 1])))
+                    : new XElement("property", new XAttribute("name", namesAndValues[i]), namesAndValues[i + 1]));
+            return message.ToString();
+        }
+
+        public static string Folder(string name, string containerClass, params string[] content)
+        {
+            return "<folder name=\"" + name + "\" class=\"" + containerClass + "\">" + string.Concat(content) + "</folder>";
         }
 
         public string[] Files(string folder, string pattern)
