@@ -122,7 +122,7 @@ namespace NorreRen.Tests
 
         public string[] Files(string folder, string pattern)
         {
-            return Directory.GetFiles(Path.Combine(Root, folder), pattern, SearchOption.AllDirectories).Select(f => f.Substring(Root.Length + 1)).OrderBy(f => f).ToArray();
+            return Directory.GetFiles(Path.Combine(Root, folder), pattern, SearchOption.AllDirectories).Select(f => f.Substring(Root.Length + 1)).OrderBy(f => f, StringComparer.Ordinal).ToArray();
         }
 
         public void Dispose()

@@ -40,7 +40,7 @@ namespace NorreRen.Tests
         {
             using (Driver driver = RunOnStore(1))
             {
-                Assert.Equal(new[] { Name("Budget_ Q1", 5, 3), Name("", 6, 3), Name("Same", 7, 3), Name("Same", 7, 3) + "_3" }.Select(n => Inbox + n + ".msg").OrderBy(n => n),
+                Assert.Equal(new[] { Name("Budget_ Q1", 5, 3), Name("", 6, 3), Name("Same", 7, 3), Name("Same", 7, 3) + "_3" }.Select(n => Inbox + n + ".msg").OrderBy(n => n, System.StringComparer.Ordinal),
                     driver.Files(Inbox, "*.msg").Where(f => !f.Contains("Sub")));
                 using (MemoryStream eml = new MemoryStream())
                 {
@@ -62,7 +62,7 @@ namespace NorreRen.Tests
             using (Driver driver = RunOnStore(2))
             {
                 Assert.Equal(new[] { Name("", 6, 3), Name("Budget_ Q1", 5, 3), Name("Same", 7, 3), Name("Same", 7, 3) + "_3" }.Select(n => Inbox + n + ".eml")
-                    .Concat(new[] { Inbox + "Sub/" + Name("Deep", 8, 3) + ".eml", "out/mailbox.pst/Top of Personal Folders/No_Name/" + Name("Nameless", 9, 3) + ".eml" }).OrderBy(n => n),
+                    .Concat(new[] { Inbox + "Sub/" + Name("Deep", 8, 3) + ".eml", "out/mailbox.pst/Top of Personal Folders/No_Name/" + Name("Nameless", 9, 3) + ".eml" }).OrderBy(n => n, System.StringComparer.Ordinal),
                     driver.Files("out", "*"));
                 MimeMessage message = MimeMessage.Load(Path.Combine(driver.Root, Inbox + Name("Budget_ Q1", 5, 3) + ".eml"));
                 Assert.Equal("dan@example.org", message.Cc.Mailboxes.Single().Address);
