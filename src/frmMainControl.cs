@@ -517,7 +517,9 @@ namespace NorreRen
             ReSetForm(false);
             // One method for each item of formatComboBox, in the same order.
             ThreadStart[] conversions = { ConvertMailboxes, ExtractPstFilesShallow, ExtractPstFiles, ExtractPstFiles, ExtractPstFilesDepthThree, ExtractPstFilesWithConcat, ExtractPstFilesDeep, ExtractPstFilesDepthThree, ExtractPstFilesForLoop, ExtractPstFilesWithWord, ExtractPstFilesWithWordForLoop, ExtractPstFilesToTarGz, ConvertMailboxes2 };
-            workerThread = new Thread(conversions[selectedSource]);
+            ThreadStart conversion = conversions[selectedSource];
+            // Some runs end early, as at the trial message, without giving the controls back.
+            workerThread = new Thread(delegate () { conversion(); ReSetForm(); });
             workerThread.IsBackground = true;
             workerThread.Start();
         }

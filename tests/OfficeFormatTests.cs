@@ -73,6 +73,7 @@ namespace NorreRen.Tests
             {
                 Assert.StartsWith("Trial period expired", driver.Messages.Single());
                 Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(driver.Root, "out")));
+                Assert.True(driver.Get<System.Windows.Forms.Button>("startButton").Enabled);
             }
         }
 
