@@ -534,10 +534,11 @@ namespace NorreRen
             cancelRequested = true;
         }
 
+        /// <summary>
+        /// No run goes on when the window opens, so there is nothing to cancel.
+        /// </summary>
         private void InitializeWorker()
         {
-            workerThread = null;
-            cancelRequested = false;
             cancelButton.Enabled = false;
         }
 

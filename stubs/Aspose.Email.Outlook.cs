@@ -22,7 +22,7 @@ namespace Aspose.Email.Outlook
 
         public string MessageClass { get; set; }
 
-        public Dictionary<string, string> Properties { get; private set; }
+        internal Dictionary<string, string> Properties { get; private set; }
 
         public List<MapiAttachment> Attachments { get; private set; }
 
@@ -83,7 +83,7 @@ namespace Aspose.Email.Outlook
 
         public string FileName { get; set; }
 
-        public byte[] Data { get; set; }
+        internal byte[] Data { get; set; }
 
         public void Save(string path)
         {
