@@ -124,7 +124,7 @@ namespace Aspose.Email.Outlook
             if (message["HtmlBody"].Length > 0)
                 body.HtmlBody = message["HtmlBody"];
             foreach (MapiAttachment attachment in message.Attachments)
-                body.Attachments.Add(attachment.LongFileName ?? attachment.DisplayName ?? attachment.FileName, attachment.Data);
+                body.Attachments.Add(attachment.LongFileName, attachment.Data);
             mime.Body = body.ToMessageBody();
             return new Aspose.Email.Mail.MailMessage(mime);
         }

@@ -152,7 +152,7 @@ namespace Aspose.Email.Outlook.Pst
         {
             element.Add(new XElement("message", new XAttribute("class", message.MessageClass ?? ""),
                 message.Properties.Select(property => new XElement("property", new XAttribute("name", property.Key), property.Value)),
-                message.Attachments.Select(attachment => new XElement("attachment", new XAttribute("name", attachment.LongFileName ?? attachment.DisplayName ?? attachment.FileName ?? ""), Convert.ToBase64String(attachment.Data)))));
+                message.Attachments.Select(attachment => new XElement("attachment", new XAttribute("name", attachment.LongFileName ?? ""), Convert.ToBase64String(attachment.Data)))));
             storage.Save();
             return ContentCount.ToString();
         }
