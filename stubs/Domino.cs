@@ -58,6 +58,7 @@ namespace Domino
 
         public NotesDatabase CreateFromTemplate(string server, string fileName, bool inherit, int maxSize)
         {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
             File.WriteAllText(fileName, "database from template " + path + "\n");
             return new NotesDatabase(fileName);
         }

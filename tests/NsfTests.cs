@@ -18,7 +18,6 @@ namespace NorreRen.Tests
         {
             Driver driver = new Driver();
             driver.AddStore("mailbox.pst", store);
-            Directory.CreateDirectory(Path.Combine(driver.Root, "out"));
             driver.Run(12, Path.Combine(driver.Root, "out"));
             return driver;
         }
