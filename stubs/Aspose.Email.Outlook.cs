@@ -124,7 +124,13 @@ namespace Aspose.Email.Outlook
             if (message["HtmlBody"].Length > 0)
                 body.HtmlBody = message["HtmlBody"];
             foreach (MapiAttachment attachment in message.Attachments)
-                body.Attachments.Add(attachment.LongFileName, attachment.Data);
+            {
+                // An attachment may have no name, which MimeKit's Add(fileName, data) refuses.
+                if (string.IsNullOrEmpty(attachment.LongFileName))
+                    body.Attachments.Add(new MimePart { Content = new MimeContent(new MemoryStream(attachment.Data)), ContentDisposition = new ContentDisposition(ContentDisposition.Attachment), ContentTransferEncoding = ContentEncoding.Base64 });
+                else
+                    body.Attachments.Add(attachment.LongFileName, attachment.Data);
+            }
             mime.Body = body.ToMessageBody();
             return new Aspose.Email.Mail.MailMessage(mime);
         }
