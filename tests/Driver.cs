@@ -23,6 +23,8 @@ namespace NorreRen.Tests
         public readonly frmMainControl Form = new frmMainControl { blDemo = true, blProfessionalEd = true };
         public readonly string Root = Path.Combine(Path.GetTempPath(), "norreren-" + Guid.NewGuid().ToString("N"));
         public readonly List<string> Messages = new List<string>();
+        // Message boxes are modal on this thread, so a timer, which ticks in their loop, closes them.
+        private readonly System.Windows.Forms.Timer boxCloser = new System.Windows.Forms.Timer { Interval = 20 };
 
         static Driver()
         {
@@ -35,6 +37,8 @@ namespace NorreRen.Tests
         {
             Directory.CreateDirectory(Root);
             Form.Show();
+            boxCloser.Tick += delegate { CloseMessageBoxes(); };
+            boxCloser.Start();
         }
 
         public T Get<T>(string field)
@@ -84,7 +88,6 @@ namespace NorreRen.Tests
             {
                 Assert.True(DateTime.Now < limit, "the run did not end");
                 Application.DoEvents();
-                CloseMessageBoxes();
                 Thread.Sleep(20);
             }
             Application.DoEvents();
@@ -127,6 +130,7 @@ namespace NorreRen.Tests
 
         public void Dispose()
         {
+            boxCloser.Dispose();
             Form.Dispose();
             Directory.Delete(Root, true);
         }
