@@ -27,8 +27,8 @@ namespace NorreRen
                 }
                 for (int iCountMailboxs = 0; iCountMailboxs < srcMboxFiles.Count; iCountMailboxs++)
                 {
-                    // Any failure inside one mailbox is swallowed, and the loop moves on to the
-                    // next source.
+                    // A failure inside one mailbox is shown, and the loop moves on to the next
+                    // source.
                     try
                     {
                         // Cleared for every mailbox; CheckPstSize sets it when it rolls over to a
@@ -103,8 +103,9 @@ namespace NorreRen
                         ReadFolderStructure(0, pst_Read.RootFolder, pst_Read, folderInfo_Write, "", srcMboxFiles[iCountMailboxs].ToString(), "");
                         pst_Read.Dispose();
                     }
-                    catch
+                    catch (Exception excErr)
                     {
+                        TopMostMessageBox.Show(srcMboxFiles[iCountMailboxs] + "\r\n" + excErr.Message, strMessageBoxCaption);
                     }
                 }
                 // Closes the last storage written, whether combined, per-mailbox or rollover.

@@ -152,9 +152,10 @@ namespace NorreRen
 
                                     if (Directory.Exists(single_mbox_Folder))
                                     {
+                                        string single_mbox_Base = single_mbox_Folder;
                                         for (int i = 1; i < 200; i++)
                                         {
-                                            single_mbox_Folder = single_mbox_Folder + i.ToString();
+                                            single_mbox_Folder = single_mbox_Base + i.ToString();
                                             if (!Directory.Exists(single_mbox_Folder))
                                                 break;
                                         }
@@ -167,7 +168,9 @@ namespace NorreRen
                         }
                         catch { }
 
-                        if (!bl_single_mbox)
+                        // The NSF run (mode 10) writes no folders: its folderPath is empty, so
+                        // the folder would be made at the root of the drive.
+                        if (!bl_single_mbox && iSavingType != 10)
                           {
                             System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(folderPath);
                           }
@@ -359,7 +362,7 @@ namespace NorreRen
                                                 String strBodyEncoding = string.Empty;
                                                 string strBodyEncoding1 = string.Empty;
 
-                                                try { strBodyEncoding1 = mailMessage1.BodyEncoding.ToString(); }
+                                                try { strBodyEncoding1 = "UTF-8"; }
                                                 catch { }
 
                                                 strBodyEncoding = "<head>\n<meta content=\"text/html; charset=" + strBodyEncoding1 + "\" http-equiv=Content-Type>";
@@ -496,7 +499,7 @@ namespace NorreRen
                                             String strBodyEncoding = string.Empty;
                                             string strBodyEncoding1 = string.Empty;
                                             try
-                                            { strBodyEncoding1 = mailMessage1.BodyEncoding.ToString(); }
+                                            { strBodyEncoding1 = "UTF-8"; }
                                             catch { }
 
                                             strBodyEncoding = "<head>\n<meta content=\"text/html; charset=" + strBodyEncoding1 + "\" http-equiv=Content-Type>";
@@ -684,6 +687,8 @@ namespace NorreRen
 
 
                                                 displayName = AttachmentFileName(displayName);
+                                                if (displayName.Length == 0)
+                                                    displayName = "No_Name";
                                                 string fiPath = folderPath + "\\" +    "attachments";
                                                 if (!System.IO.Directory.Exists(fiPath))
                                                     System.IO.Directory.CreateDirectory(fiPath);
@@ -788,9 +793,9 @@ namespace NorreRen
                                             else
                                             { strtemphtmlDocSave = folderPath + "\\" + iProcessed + ".doc"; }
 
-                                            Aspose.Email.Printing.MailPrinter mailPrinter = new Aspose.Email.Printing.MailPrinter();
-                                            mailPrinter.FormattingFlags = Aspose.Email.Printing.MessageFormattingFlags.None;
-                                            mailPrinter.Print(mailMessage1, strtemphtmlDocSave, Aspose.Email.Printing.PrintFormat.Xps);
+                                            // Word processors open the HTML document, with its charset and header
+                                            // fields, saved as .doc.
+                                            File.Copy(strtemphtmlSave, strtemphtmlDocSave);
 
                                             if (File.Exists(strtemphtmlSave))
                                                 File.Delete(strtemphtmlSave);
@@ -830,6 +835,8 @@ namespace NorreRen
 
 
                                                 displayName = AttachmentFileName(displayName);
+                                                if (displayName.Length == 0)
+                                                    displayName = "No_Name";
                                                 string fiPath = folderPath + "\\" + 
                                                      "attachments"; 
                                                 if (!System.IO.Directory.Exists(fiPath))
@@ -975,6 +982,8 @@ namespace NorreRen
                                                     displayName = attachment.FileName;
 
                                                 displayName = AttachmentFileName(displayName);
+                                                if (displayName.Length == 0)
+                                                    displayName = "No_Name";
                                                 string fiPath = folderPath + "\\" + "attachments"; 
                                                 if (!System.IO.Directory.Exists(fiPath))
                                                     System.IO.Directory.CreateDirectory(fiPath);
@@ -1109,8 +1118,6 @@ namespace NorreRen
                                                     {
                                                         byte[] icsBytes = File.ReadAllBytes(strEmlSave);
                                                         string icsText = System.Text.Encoding.UTF8.GetString(icsBytes);
-                                                        if (File.Exists(strIcsAll))
-                                                            File.AppendAllText(strIcsAll, "\n</head>\n<body>");
                                                         File.AppendAllText(strIcsAll, icsText);
                                                         File.Delete(strEmlSave);
                                                     }
@@ -1526,9 +1533,9 @@ namespace NorreRen
                     }
                 }
           }
-            catch
+            catch (Exception ex)
             {
-
+                TopMostMessageBox.Show(strCurrentFolder + "\r\n" + ex.Message, strMessageBoxCaption);
             }
         }
 

@@ -115,6 +115,7 @@ namespace NorreRen
             SizeF sz = g.MeasureString(this.Text.Trim(), this.Font);
             double start = centre - sz.Width / 2;
             sz = g.MeasureString(" ", this.Font);
+            g.Dispose();
             double width = sz.Width;
             string NewText = " ";
 

@@ -1,6 +1,6 @@
-// Stand-in for Aspose.Email's mail message, its save formats, the mboxrd writer and the mail
-// printer (Aspose.Email.Mail, .Formats.Mbox, .Printing), which need a paid licence. The MIME work
-// is MimeKit's and the Outlook MSG work is MsgKit's; the printer, a renderer, writes plain text.
+// Stand-in for Aspose.Email's mail message, its save formats and the mboxrd writer
+// (Aspose.Email.Mail, .Formats.Mbox), which need a paid licence. The MIME work is MimeKit's and
+// the Outlook MSG work is MsgKit's.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -67,12 +67,6 @@ namespace Aspose.Email.Mail
         public DateTime Date
         {
             get { return Mime.Date.DateTime; }
-        }
-
-        /// <summary>The charset of the message's first text part.</summary>
-        public string BodyEncoding
-        {
-            get { return Mime.BodyParts.OfType<TextPart>().Select(part => part.ContentType.Charset).FirstOrDefault(); }
         }
 
         public string HtmlBody
@@ -217,41 +211,6 @@ namespace Aspose.Email.Formats.Mbox
         public void Dispose()
         {
             writer.Dispose();
-        }
-    }
-}
-
-namespace Aspose.Email.Printing
-{
-    using Aspose.Email.Mail;
-
-    public enum MessageFormattingFlags
-    {
-        None
-    }
-
-    public enum PrintFormat
-    {
-        Xps
-    }
-
-    /// <summary>A renderer's stand-in: writes the message's header lines and its text.</summary>
-    public class MailPrinter
-    {
-        public MessageFormattingFlags FormattingFlags { get; set; }
-
-        public void Print(MailMessage message, string path, PrintFormat format)
-        {
-            StringBuilder text = new StringBuilder();
-            text.AppendLine("From: " + message.From);
-            text.AppendLine("To: " + message.To);
-            if (message.CC.Count > 0)
-                text.AppendLine("Cc: " + message.CC);
-            text.AppendLine("Subject: " + message.Subject);
-            text.AppendLine("Date: " + message.Date.ToString(CultureInfo.InvariantCulture));
-            text.AppendLine();
-            text.Append(message.Mime.TextBody ?? "");
-            File.WriteAllText(path, text.ToString());
         }
     }
 }

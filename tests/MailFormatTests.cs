@@ -73,6 +73,23 @@ namespace NorreRen.Tests
         }
 
         [Fact]
+        public void AFolderThatCannotBeWrittenIsNamedInAMessageAndTheOthersAreWritten()
+        {
+            using (Driver driver = new Driver())
+            {
+                string tooLong = string.Concat(Enumerable.Repeat("Projects", 40));
+                string mail = Driver.Message("IPM.Note", "Subject", "Hello", "Date", "2026-03-05T09:07:00");
+                driver.AddStore("mailbox.pst", Driver.Folder("Inbox", "IPF.Note", mail) + Driver.Folder(tooLong, "IPF.Note", mail) + Driver.Folder("Sent", "IPF.Note", mail));
+
+                driver.Run(2, Path.Combine(driver.Root, "out"));
+
+                Assert.StartsWith("Top of Personal Folders\\" + tooLong + "\r\n", driver.Messages[0]);
+                Assert.Contains(StringTable.Get(1163), driver.Messages[1]);
+                Assert.Equal(new[] { Inbox + Name("Hello", 5, 3) + ".eml", "out/mailbox.pst/Top of Personal Folders/Sent/" + Name("Hello", 5, 3) + ".eml" }, driver.Files("out", "*"));
+            }
+        }
+
+        [Fact]
         public void TxtFilesAreEmlSavedAsTxtAndKeepASameNamedMessage()
         {
             using (Driver driver = RunOnStore(3))

@@ -55,6 +55,17 @@ namespace NorreRen.Tests
         }
 
         [Fact]
+        public void TheRunMakesNoFolderOfTheStoreAtTheRootOfTheDrive()
+        {
+            string folder = "Inbox-" + System.Guid.NewGuid().ToString("N");
+            using (Driver driver = RunOnStore(Driver.Folder(folder, "IPF.Note", Driver.Message("IPM.Note", "Subject", "Budget"))))
+            {
+                Assert.Single(Documents(driver, 957));
+                Assert.False(Directory.Exists(Path.Combine(Path.GetPathRoot(driver.Root), "Top of Personal Folders", folder)));
+            }
+        }
+
+        [Fact]
         public void AContactWithoutItsNamePartsTakesThemFromTheDisplayName()
         {
             using (Driver driver = RunOnStore(Driver.Folder("Contacts", "IPF.Contact",

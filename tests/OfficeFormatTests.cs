@@ -52,14 +52,15 @@ namespace NorreRen.Tests
         }
 
         [Fact]
-        public void DocFilesHoldThePrintedMessageAndTheAttachmentsBeside()
+        public void DocFilesHoldTheHtmlDocumentAndTheAttachmentsBeside()
         {
             using (Driver driver = RunOnStore(8))
             {
                 Assert.Equal(new[] { Inbox + Name("Budget", 5) + ".doc", Inbox + Name("Plain", 6) + ".doc", Inbox + "attachments/notes.txt" }, driver.Files(Inbox, "*"));
                 string doc = File.ReadAllText(Path.Combine(driver.Root, Inbox + Name("Budget", 5) + ".doc"));
-                Assert.Contains("Subject: Budget", doc);
-                Assert.Contains("Plain text", doc);
+                Assert.StartsWith("<head>\n<meta content=\"text/html; charset=UTF-8\" http-equiv=Content-Type>", doc);
+                Assert.Contains("<meta name=\"Email_Subject\" content=\"Budget\">", doc);
+                Assert.EndsWith("<body><pre>Plain text</pre></body>", doc);
                 Assert.Equal("content of notes.txt", File.ReadAllText(Path.Combine(driver.Root, Inbox + "attachments/notes.txt")));
             }
         }
@@ -104,6 +105,7 @@ namespace NorreRen.Tests
                 Assert.Equal(new DateTime(2026, 3, 6, 10, 30, 0), File.GetLastWriteTime(Path.Combine(driver.Root, Inbox + Name("Plain", 6) + ".eml")));
                 string ics = File.ReadAllText(Path.Combine(driver.Root, "out/mailbox.pst_mbox_[SINGLE FILE]/appointment.ics"));
                 Assert.Equal(2, ics.Split('\n').Count(line => line.StartsWith("BEGIN:VEVENT")));
+                Assert.Contains("END:VCALENDAR\r\nBEGIN:VCALENDAR\r\n", ics);
                 Assert.Contains("SUMMARY:Review", ics);
                 Assert.Contains("DTSTART:20260307T120000", ics);
                 Assert.False(Directory.Exists(Path.Combine(driver.Root, "out/mailbox.pst/Top of Personal Folders/Calendar")));

@@ -38,6 +38,23 @@ namespace NorreRen.Tests
         }
 
         [Fact]
+        public void AStoreThatCannotBeReadIsNamedInAMessageAndTheNextIsStillWritten()
+        {
+            using (Driver driver = new Driver())
+            {
+                string damaged = driver.AddStore("mailbox-a.pst", Driver.Folder("Inbox", "IPF.Note", Mail));
+                driver.AddStore("mailbox-b.pst", Driver.Folder("Inbox", "IPF.Note", Mail));
+                File.WriteAllText(Path.Combine(driver.Root, "mailbox-a.pst"), "damaged");
+
+                driver.Run(0, Path.Combine(driver.Root, "all.pst"));
+
+                Assert.StartsWith(damaged + "\r\n", driver.Messages[0]);
+                Assert.StartsWith("Conversion Ready", driver.Messages[1]);
+                Assert.Single(Folder(XDocument.Load(Path.Combine(driver.Root, "all.pst")).Root.Element("folder"), "mailbox-b").Descendants("message"));
+            }
+        }
+
+        [Fact]
         public void OnePstForEachStoreIsNamedAfterTheOutputAndTheStore()
         {
             using (Driver driver = new Driver())
