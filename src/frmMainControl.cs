@@ -483,10 +483,19 @@ namespace NorreRen
             {
                 // The conversions split paths at '\\', so the path is kept with backslashes.
                 string strStorePath = fileName.Replace('/', '\\');
+                try
+                {
+                    using (PersonalStorage pst = PersonalStorage.FromFile(strStorePath))
+                        ListFolderPaths(pst.RootFolder, strStorePath);
+                }
+                catch (Exception excErr)
+                {
+                    // A store that cannot be read is named and left out of the run.
+                    TopMostMessageBox.Show(strStorePath + "\r\n" + excErr.Message, strMessageBoxCaption);
+                    continue;
+                }
                 srcMboxFiles.Add(strStorePath);
                 filesGrid.Rows.Add(strStorePath);
-                using (PersonalStorage pst = PersonalStorage.FromFile(strStorePath))
-                    ListFolderPaths(pst.RootFolder, strStorePath);
             }
             fileCountLabel.Text = "Stores: " + srcMboxFiles.Count;
             inputPathTextBox.Text = string.Join("; ", (string[])srcMboxFiles.ToArray(typeof(string)));

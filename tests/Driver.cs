@@ -66,6 +66,26 @@ namespace NorreRen.Tests
             return storePath;
         }
 
+        /// <summary>Presses Browse and, in the dialog, types the file names (quoted, in Root) and
+        /// presses Open, through the fields of Mono's file dialog.</summary>
+        public void Browse(string fileNames)
+        {
+            OpenFileDialog dialog = Get<OpenFileDialog>("openFileDialog");
+            dialog.InitialDirectory = Root;
+            EventHandler choose = null;
+            choose = delegate
+            {
+                ComboBox name = (ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                if (!name.Visible)
+                    return;
+                boxCloser.Tick -= choose;
+                name.Text = fileNames;
+                ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
+            };
+            boxCloser.Tick += choose;
+            Get<Button>("browseButton").PerformClick();
+        }
+
         /// <summary>Picks the format and the output path, presses Start and waits for the run.</summary>
         public void Run(int format, string output)
         {
