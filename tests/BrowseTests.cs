@@ -12,13 +12,11 @@ namespace NorreRen.Tests
         {
             using (Driver driver = new Driver())
             {
-                File.WriteAllText(Path.Combine(driver.Root, "mailbox.pst"), "<store name=\"Personal Folders\"><folder name=\"Top of Personal Folders\">"
-                    + Driver.Folder("Inbox", "IPF.Note", Driver.Message("IPM.Note", "Subject", "Hello")) + "</folder></store>");
+                string store = driver.WriteStore("mailbox.pst", Driver.Folder("Inbox", "IPF.Note", Driver.Message("IPM.Note", "Subject", "Hello")));
                 File.WriteAllText(Path.Combine(driver.Root, "damaged.pst"), "damaged");
 
                 driver.Browse("\"damaged.pst\" \"mailbox.pst\"");
 
-                string store = Path.Combine(driver.Root, "mailbox.pst").Replace('/', '\\');
                 Assert.StartsWith(Path.Combine(driver.Root, "damaged.pst").Replace('/', '\\') + "\r\n", driver.Messages.Single());
                 Assert.Equal(new object[] { store }, driver.Form.srcMboxFiles.ToArray());
                 Assert.Equal(new[] { store + "\\Top of Personal Folders\tItem Count ( 0 )", store + "\\Top of Personal Folders\tItem Count ( 0 )\\Inbox\tItem Count ( 1 )" }, driver.Form.ListSelectedPath);

@@ -51,13 +51,19 @@ namespace NorreRen.Tests
             return typeof(frmMainControl).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).Invoke(Form, args);
         }
 
-        /// <summary>Writes a store and adds it to the run as the browse button does.</summary>
-        public string AddStore(string relativePath, string folders)
+        /// <summary>Writes a store whose root folder holds the folders; gives its path with backslashes.</summary>
+        public string WriteStore(string relativePath, string folders)
         {
             string path = Path.Combine(Root, relativePath);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, "<store name=\"Personal Folders\"><folder name=\"Top of Personal Folders\">" + folders + "</folder></store>");
-            string storePath = path.Replace('/', '\\');
+            return path.Replace('/', '\\');
+        }
+
+        /// <summary>Writes a store and adds it to the run as the browse button does.</summary>
+        public string AddStore(string relativePath, string folders)
+        {
+            string storePath = WriteStore(relativePath, folders);
             Form.srcMboxFiles.Add(storePath);
             if (Form.ListSelectedPath == null)
                 Form.ListSelectedPath = new List<string>();
