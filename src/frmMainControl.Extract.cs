@@ -17,7 +17,7 @@ namespace NorreRen
         /// Unpacks every selected store with mode 1. The mode number passed to ReadFolderStructure
         /// is the only difference between the Extract methods that do not use Word or archiving.
         /// </summary>
-        private void ExtractPstFilesShallow()
+        private void ExtractPstFilesToMsg()
         {
             try
             {
@@ -124,9 +124,9 @@ namespace NorreRen
         }
 
         /// <summary>
-        /// Same flow as ExtractPstFilesShallow with mode 2.
+        /// Same flow as ExtractPstFilesToMsg with mode 2.
         /// </summary>
-        private void ExtractPstFiles()
+        private void ExtractPstFilesToEml()
         {
             try
             {
@@ -207,7 +207,7 @@ namespace NorreRen
         /// <summary>
         /// Same flow with mode 4. The DirectoryInfo result is not kept.
         /// </summary>
-        private void ExtractPstFilesWithConcat()
+        private void ExtractPstFilesToMbox()
         {
             try
             {
@@ -284,7 +284,7 @@ namespace NorreRen
         /// <summary>
         /// Same flow with mode 5.
         /// </summary>
-        private void ExtractPstFilesDeep()
+        private void ExtractPstFilesToPdf()
         {
             try
             {
@@ -360,7 +360,7 @@ namespace NorreRen
         /// <summary>
         /// Same flow with mode 6.
         /// </summary>
-        private void ExtractPstFilesForLoop()
+        private void ExtractPstFilesToDoc()
         {
             try
             {
@@ -433,10 +433,10 @@ namespace NorreRen
         }
 
         /// <summary>
-        /// Same flow as ExtractPstFiles with mode 7, but Word is started once for the whole batch
-        /// and closed after the loop.
+        /// Same flow as ExtractPstFilesToEml with mode 7, but Word is started once for the whole
+        /// batch and closed after the loop.
         /// </summary>
-        private void ExtractPstFilesWithWord()
+        private void ExtractPstFilesToDocx()
         {
             try
             {
@@ -555,9 +555,9 @@ namespace NorreRen
         }
 
         /// <summary>
-        /// Same as ExtractPstFilesWithWord except for mode 8.
+        /// Same as ExtractPstFilesToDocx except for mode 8.
         /// </summary>
-        private void ExtractPstFilesWithWordForLoop()
+        private void ExtractPstFilesToXps()
         {
             try
             {
@@ -795,7 +795,7 @@ namespace NorreRen
         /// <summary>
         /// Same flow with mode 3.
         /// </summary>
-        private void ExtractPstFilesDepthThree()
+        private void ExtractPstFilesToHtml()
         {
             try
             {

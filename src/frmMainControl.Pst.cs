@@ -12,7 +12,7 @@ namespace NorreRen
         /// <summary>
         /// Converts the source mailboxes to Pst
         /// </summary>
-        private void ConvertMailboxes()
+        private void ConvertMailboxesToPst()
         {
             try
             {

@@ -320,7 +320,7 @@ namespace NorreRen
             return strFileNameCreated;
         }
 
-        private void ConvertMailboxes2()
+        private void ConvertMailboxesToNsf()
         {
             try
             {
@@ -526,7 +526,7 @@ namespace NorreRen
             cancelRequested = false;
             ReSetForm(false);
             // One method for each item of formatComboBox, in the same order.
-            ThreadStart[] conversions = { ConvertMailboxes, ExtractPstFilesShallow, ExtractPstFiles, ExtractPstFiles, ExtractPstFilesDepthThree, ExtractPstFilesWithConcat, ExtractPstFilesDeep, ExtractPstFilesDepthThree, ExtractPstFilesForLoop, ExtractPstFilesWithWord, ExtractPstFilesWithWordForLoop, ExtractPstFilesToTarGz, ConvertMailboxes2 };
+            ThreadStart[] conversions = { ConvertMailboxesToPst, ExtractPstFilesToMsg, ExtractPstFilesToEml, ExtractPstFilesToEml, ExtractPstFilesToHtml, ExtractPstFilesToMbox, ExtractPstFilesToPdf, ExtractPstFilesToHtml, ExtractPstFilesToDoc, ExtractPstFilesToDocx, ExtractPstFilesToXps, ExtractPstFilesToTarGz, ConvertMailboxesToNsf };
             ThreadStart conversion = conversions[selectedSource];
             // Some runs end early, as at the trial message, without giving the controls back.
             workerThread = new Thread(delegate () { conversion(); ReSetForm(); });
