@@ -16,14 +16,14 @@ namespace NorreRen
         {
             try
             {
-                if (keepFoldersCheckBox.Checked == false)
+                if (onePstPerStoreCheckBox.Checked == false)
                 {
-                    outputFolderPath = outputPathTextBox.Text;
-                    currentOutputPath = outputFolderPath;
+                    outputPstPath = outputPathTextBox.Text;
+                    currentOutputPath = outputPstPath;
 
-                    notesVersionText = saveFileDialog.FileName;
+                    storeDisplayName = saveFileDialog.FileName;
                     currentStorage = PersonalStorage.Create(outputPathTextBox.Text.Trim(), FileFormatVersion.Unicode);
-                    currentStorage.Store.ChangeDisplayName(notesVersionText);
+                    currentStorage.Store.ChangeDisplayName(storeDisplayName);
                 }
                 for (int iCountMailboxs = 0; iCountMailboxs < srcMboxFiles.Count; iCountMailboxs++)
                 {
@@ -33,7 +33,7 @@ namespace NorreRen
                     {
                         // Cleared for every mailbox; CheckPstSize sets it when it rolls over to a
                         // new file.
-                        isRunning = false;
+                        pstRolledOver = false;
                         if (cancelRequested == true)
                         {
                             break;
@@ -52,7 +52,7 @@ namespace NorreRen
                             strFileMailboxName = strFileMailboxName.Substring(0, strFileMailboxName.Length - 4);
                         }
                         FolderInfo folderInfo_Write = null;
-                        if (keepFoldersCheckBox.Checked == true)
+                        if (onePstPerStoreCheckBox.Checked == true)
                         {
                             // In per-file mode the previous mailbox's storage is closed before a
                             // new one is created for this mailbox.
@@ -75,10 +75,10 @@ namespace NorreRen
                                 }
                             }
                             string strFileDisplayNameTemp = saveFileDialog.FileName + "_" + strFileMailboxName;
-                            outputFolderPath = strFileTemp;
-                            currentOutputPath = outputFolderPath;
+                            outputPstPath = strFileTemp;
+                            currentOutputPath = outputPstPath;
 
-                            notesVersionText = strFileDisplayNameTemp;
+                            storeDisplayName = strFileDisplayNameTemp;
                             currentStorage = PersonalStorage.Create(strFileTemp.Trim(), FileFormatVersion.Unicode);
                             currentStorage.Store.ChangeDisplayName(strFileDisplayNameTemp);
                             folderInfo_Write = currentStorage.RootFolder;
@@ -121,7 +121,7 @@ namespace NorreRen
                     strResult = "Conversion Ready";
 
                 string strOutputPath = outputPathTextBox.Text.Trim();
-                if (keepFoldersCheckBox.Checked == true || keepHierarchyCheckBox.Checked == true)
+                if (onePstPerStoreCheckBox.Checked == true || splitPstCheckBox.Checked == true)
                 {
                     // The reported path assumes the "_01" suffix, so "out.pst" is shown as
                     // "out_01.pst".
@@ -178,36 +178,36 @@ namespace NorreRen
             try
             {
                 FileInfo fileInfo = new FileInfo(currentOutputPath);
-                // 2147483648 is 2 GiB. Any currentFolderIndex other than 0, 1 or 2 keeps this
+                // 2147483648 is 2 GiB. Any pstSizeIndex other than 0, 1 or 2 keeps this
                 // default.
                 long maxlen = 2147483648;
-                if (currentFolderIndex == 0)
+                if (pstSizeIndex == 0)
                 {
                     maxlen = 2147483648; //2GB
                 }
-                else if (currentFolderIndex == 1)
+                else if (pstSizeIndex == 1)
                     maxlen = 5368709120; //5GB 
-                else if (currentFolderIndex == 2)
+                else if (pstSizeIndex == 2)
                     maxlen = 10737418240; //10GB
 
                 // Measures the file on disk at currentOutputPath, so the check only sees data
                 // already written there.
                 if (fileInfo.Length > maxlen)
                 {
-                    isRunning = true;
-                    selectedFormat++;
+                    pstRolledOver = true;
+                    rolloverNumber++;
                     // The full file is closed before its successor is created, and currentStorage
                     // then points at the new file.
                     currentStorage.Dispose();
-                    string strValue = outputFolderPath;
-                    // The name is always derived from outputFolderPath, not from the previous
+                    string strValue = outputPstPath;
+                    // The name is always derived from outputPstPath, not from the previous
                     // rollover, so numbers do not nest. For example, "C:\x\out_box_0.pst" with
-                    // selectedFormat 2 gives "C:\x\out_box_0_2.pst".
+                    // rolloverNumber 2 gives "C:\x\out_box_0_2.pst".
                     strValue = strValue.Remove(strValue.Length - 4, 4);
-                    strValue = strValue + "_" + selectedFormat.ToString() + ".pst";
+                    strValue = strValue + "_" + rolloverNumber.ToString() + ".pst";
                     currentOutputPath = strValue;
                     currentStorage = PersonalStorage.Create(strValue, FileFormatVersion.Unicode);
-                    string strValueDisplayName = notesVersionText + "_" + selectedFormat.ToString();
+                    string strValueDisplayName = storeDisplayName + "_" + rolloverNumber.ToString();
                     currentStorage.Store.ChangeDisplayName(strValueDisplayName);
 
                     string strFileMailboxName = string.Empty;

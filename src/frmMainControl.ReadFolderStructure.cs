@@ -55,7 +55,7 @@ namespace NorreRen
                 {
                     if(bl)
                     {
-                        if (isRunning)
+                        if (pstRolledOver)
                         {
                             try
                             {
@@ -209,7 +209,7 @@ namespace NorreRen
                         int iOffset = 0, iProcessed = 0;
                         while (!cancelRequested && iOffset < iCount && !(blDemo && iProcessed >= 25))
                         {
-                            if (keepHierarchyCheckBox.Checked)
+                            if (splitPstCheckBox.Checked)
                                 CheckPstSize(ref folderInfo_Write, strTreePath, strCurrentFolder, folderInfo);
 
                             Aspose.Email.Outlook.Pst.MessageInfoCollection messageInfoCollection = folderInfo.GetContents(iOffset, 100);
@@ -279,7 +279,7 @@ namespace NorreRen
 
                                     else if (iSavingType == 3)
                                     {
-                                        if (selectedSource == 7)
+                                        if (selectedFormat == 7)
                                         {
                                             string subject_msg = string.Empty;
                                             string strMsgSave = string.Empty;
@@ -447,7 +447,7 @@ namespace NorreRen
                                         else
                                         { strEmlSave = folderPath + "\\" + iProcessed + ".eml"; }
 
-                                        if (selectedSource == 3)
+                                        if (selectedFormat == 3)
                                             strEmlSave = strEmlSave + ".txt"; 
 
                                         mailMessage.Save(strEmlSave, Aspose.Email.Mail.SaveOptions.DefaultEml);
@@ -1173,12 +1173,12 @@ namespace NorreRen
                                                     {
                                                         try
                                                         {
-                                                            if (currentDatabase == null)
+                                                            if (contactDatabase == null)
                                                             {
                                                                 Domino.NotesDatabase db2 = notesSession.GetDatabase("", "noteformailtest.nsf", true);
-                                                                string templateName = nsfFilePath;
-                                                                currentDatabase = db2.CreateFromTemplate("", templateName, true, 0);
-                                                                currentDatabase.GrantAccess("-Default-", Domino.ACLLEVEL.ACLLEVEL_READER);
+                                                                string templateName = contactNsfPath;
+                                                                contactDatabase = db2.CreateFromTemplate("", templateName, true, 0);
+                                                                contactDatabase.GrantAccess("-Default-", Domino.ACLLEVEL.ACLLEVEL_READER);
                                                             }
                                                         }
                                                         catch {
@@ -1189,10 +1189,10 @@ namespace NorreRen
                                                         }
                                                         try
                                                         {
-                                                            if (currentDatabase != null)
+                                                            if (contactDatabase != null)
                                                             {
                                                                 Aspose.Email.Outlook.MapiContact contact = (Aspose.Email.Outlook.MapiContact)message.ToMapiMessageItem();
-                                                                Domino.NotesDocument doc = currentDatabase.CreateDocument();
+                                                                Domino.NotesDocument doc = contactDatabase.CreateDocument();
                                                                 // "First&Last Name"
                                                                 {
                                                                     Domino.NotesItem item_item = doc.ReplaceItemValue("Form", "Person");
@@ -1368,7 +1368,7 @@ namespace NorreRen
                                                         {
 
                                                             Aspose.Email.Outlook.MapiCalendar Calendar = (Aspose.Email.Outlook.MapiCalendar)message.ToMapiMessageItem();
-                                                            Domino.NotesDocument documentCalendar = createdDatabase.CreateDocument();
+                                                            Domino.NotesDocument documentCalendar = mailDatabase.CreateDocument();
 
                                                             //"Form"
                                                             {
@@ -1452,7 +1452,7 @@ namespace NorreRen
                                                     string sender = mailMessage1.From.ToString();
                                                     string subjrct = mailMessage.Subject.ToString();
                                                     Domino.NotesStream stream = notesSession.CreateStream();
-                                                    Domino.NotesDocument document = createdDatabase.CreateDocument();
+                                                    Domino.NotesDocument document = mailDatabase.CreateDocument();
                                                     // "Form"
                                                     {
                                                         Domino.NotesItem messageFormmm_stream_Item = document.ReplaceItemValue("Form", "Memo");
@@ -1508,14 +1508,14 @@ namespace NorreRen
                 }
                 if (!folderInfo.HasSubFolders)
                 {
-                    logFilePath = string.Empty;
+                    parentFolderName = string.Empty;
                 }
                 else
                 {
-                    logFilePath = folderName;
-                    if (logFilePath ==  "Top of Personal Folders")
+                    parentFolderName = folderName;
+                    if (parentFolderName ==  "Top of Personal Folders")
                     {
-                        logFilePath = string.Empty;
+                        parentFolderName = string.Empty;
                            foreach (Aspose.Email.Outlook.Pst.FolderInfo subFolder in folderInfo.GetSubFolders())
                             {
                                 Aspose.Email.Outlook.Pst.FolderInfo folderInf = folderInfo.GetSubFolder(subFolder.DisplayName);

@@ -26,18 +26,18 @@ namespace NorreRen
         // lotus notes
         private Domino.NotesSession notesSession;
         private Domino.NotesDatabase sourceDatabase;
-        private Domino.NotesDatabase createdDatabase;
-        private Domino.NotesDatabase currentDatabase;
+        private Domino.NotesDatabase mailDatabase;
+        private Domino.NotesDatabase contactDatabase;
         public bool blNsfURL = false;
 
-        private int currentFolderIndex;
+        private int pstSizeIndex;
         private FolderInfo currentFolderInfo;
-        private bool isRunning;
+        private bool pstRolledOver;
         private string currentSourcePath;
-        private string outputFolderPath;
+        private string outputPstPath;
         private string currentOutputPath;
-        private string notesVersionText;
-        private int selectedFormat;
+        private string storeDisplayName;
+        private int rolloverNumber;
         private PersonalStorage currentStorage;
         private int reportCount;
 
@@ -47,13 +47,13 @@ namespace NorreRen
         public bool blProfessionalEd;
         public  string strApplicationTitle;
         public string strMessageBoxCaption;
-        private string logFilePath;
+        private string parentFolderName;
         public bool blDemo;
         private bool cancelRequested;
         private Thread workerThread;
         private string statusText;
         private int fileNameFormat;
-        private int selectedSource;
+        private int selectedFormat;
         private string selectedMailboxPath;
 
         private System.ComponentModel.IContainer components;
@@ -83,12 +83,12 @@ namespace NorreRen
         private System.Windows.Forms.Button startButton;
         private System.Windows.Forms.Label versionLabel;
         private System.Windows.Forms.PictureBox iconPictureBox;
-        private System.Windows.Forms.CheckBox keepFoldersCheckBox;
-        private System.Windows.Forms.CheckBox keepHierarchyCheckBox;
-        private System.Windows.Forms.ComboBox pageSizeComboBox;
+        private System.Windows.Forms.CheckBox onePstPerStoreCheckBox;
+        private System.Windows.Forms.CheckBox splitPstCheckBox;
+        private System.Windows.Forms.ComboBox pstSizeComboBox;
         private System.Windows.Forms.Button cancelButton;
 
-        private string nsfFilePath = string.Empty;
+        private string contactNsfPath = string.Empty;
         private string tempPath = string.Empty;
         private string lastError = string.Empty;
         private string rootFolderName = string.Empty;
@@ -160,7 +160,7 @@ namespace NorreRen
             fileNameFormat = 0;
             sourceComboBox.SelectedIndex = 0;
             formatComboBox.SelectedIndex = 0;
-            selectedSource = 0;
+            selectedFormat = 0;
             // The source combo is fixed to its first entry and cannot be changed by the user.
             sourceComboBox.Enabled = false;
             outputPathTextBox.Text = Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
@@ -175,9 +175,9 @@ namespace NorreRen
             String strTocFileName = StringTable.Get(728) + strTocDateTime;
             saveFileDialog.FileName = strTocFileName;
             outputPathTextBox.Text = outputPathTextBox.Text + "\\" + strTocFileName + StringTable.Get(750);
-            keepFoldersCheckBox.Visible = true;
-            keepHierarchyCheckBox.Visible = true;
-            pageSizeComboBox.Visible = true;
+            onePstPerStoreCheckBox.Visible = true;
+            splitPstCheckBox.Visible = true;
+            pstSizeComboBox.Visible = true;
 
 
 
@@ -198,7 +198,7 @@ namespace NorreRen
                 formatComboBox.Items.RemoveAt(4);
              }
 
-            pageSizeComboBox.SelectedIndex = 0;
+            pstSizeComboBox.SelectedIndex = 0;
             return true;
         }
 
@@ -384,22 +384,22 @@ namespace NorreRen
                             // Both references are cleared before and after each mailbox so that
                             // nothing from the previous mailbox's database carries into the next
                             // iteration.
-                            currentDatabase = null;
-                            createdDatabase = null;
-                            nsfFilePath = outputPathTextBox.Text + "\\" + tmpFolderName + StringTable.Get(936);
+                            contactDatabase = null;
+                            mailDatabase = null;
+                            contactNsfPath = outputPathTextBox.Text + "\\" + tmpFolderName + StringTable.Get(936);
                             string strNsfPath = outputPathTextBox.Text + "\\" + tmpFolderName + StringTable.Get(957);
                             // The template file name depends on strNotesVersion, so the version
                             // parsing above must produce exactly the part the installed template's
                             // name contains.
                             string strTemplateName = StringTable.Get(966) + strNotesVersion + StringTable.Get(975);
                             Domino.NotesDatabase templateDatabase = notesSession.GetDatabase("", strTemplateName, true);
-                            createdDatabase = templateDatabase.CreateFromTemplate("", strNsfPath, true, 0);
-                            createdDatabase.GrantAccess(StringTable.Get(984), Domino.ACLLEVEL.ACLLEVEL_READER);
+                            mailDatabase = templateDatabase.CreateFromTemplate("", strNsfPath, true, 0);
+                            mailDatabase.GrantAccess(StringTable.Get(984), Domino.ACLLEVEL.ACLLEVEL_READER);
                             tmpPst = Aspose.Email.Outlook.Pst.PersonalStorage.FromFile(srcMboxFiles[i].ToString());
                             ReadFolderStructure(10, tmpPst.RootFolder, tmpPst, null, "", srcMboxFiles[i].ToString(), "");
                             tmpPst.Dispose();
-                            currentDatabase = null;
-                            createdDatabase = null;
+                            contactDatabase = null;
+                            mailDatabase = null;
                         }
                         catch
                         {
@@ -521,13 +521,13 @@ namespace NorreRen
         /// </summary>
         private void startButton_Click(object sender, EventArgs e)
         {
-            selectedSource = formatComboBox.SelectedIndex;
-            currentFolderIndex = pageSizeComboBox.SelectedIndex;
+            selectedFormat = formatComboBox.SelectedIndex;
+            pstSizeIndex = pstSizeComboBox.SelectedIndex;
             cancelRequested = false;
             ReSetForm(false);
             // One method for each item of formatComboBox, in the same order.
             ThreadStart[] conversions = { ConvertMailboxesToPst, ExtractPstFilesToMsg, ExtractPstFilesToEml, ExtractPstFilesToEml, ExtractPstFilesToHtml, ExtractPstFilesToMbox, ExtractPstFilesToPdf, ExtractPstFilesToHtml, ExtractPstFilesToDoc, ExtractPstFilesToDocx, ExtractPstFilesToXps, ExtractPstFilesToTarGz, ConvertMailboxesToNsf };
-            ThreadStart conversion = conversions[selectedSource];
+            ThreadStart conversion = conversions[selectedFormat];
             // Some runs end early, as at the trial message, without giving the controls back.
             workerThread = new Thread(delegate () { conversion(); ReSetForm(); });
             workerThread.IsBackground = true;

@@ -61,7 +61,7 @@ namespace NorreRen.Tests
             {
                 driver.AddStore("a/mailbox-a.pst", Driver.Folder("Inbox", "IPF.Note", Mail));
                 driver.AddStore("b/mailbox-a.pst", Driver.Folder("Inbox", "IPF.Note", Mail));
-                driver.Get<CheckBox>("keepFoldersCheckBox").Checked = true;
+                driver.Get<CheckBox>("onePstPerStoreCheckBox").Checked = true;
 
                 driver.Run(0, Path.Combine(driver.Root, "out.pst"));
 
