@@ -732,8 +732,8 @@ namespace NorreRen
                                 // The archive goes in the output folder beside the source folder,
                                 // not inside it. Writing it inside would put it in the tree that
                                 // AddDirRoot just added.
-                                string savetTar = outputPathTextBox.Text + @"\" + strFileNameAft + ".tgz";
-                                blSuccessErr = tar.WriteTarGz(savetTar);
+                                string strTarGzPath = outputPathTextBox.Text + @"\" + strFileNameAft + ".tgz";
+                                blSuccessErr = tar.WriteTarGz(strTarGzPath);
 
                                 // Only a successful write removes the source folder. On failure
                                 // both the folder and any partial archive stay.

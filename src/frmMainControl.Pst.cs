@@ -221,8 +221,8 @@ namespace NorreRen
                     {
                         // The subfolder named after the source mailbox is recreated in the new
                         // file. If that fails, folderInfo_Write is left unchanged.
-                        FolderInfo Folder_Write = currentStorage.RootFolder.AddSubFolder(strFileMailboxName);
-                        folderInfo_Write = Folder_Write;
+                        FolderInfo mailboxFolder = currentStorage.RootFolder.AddSubFolder(strFileMailboxName);
+                        folderInfo_Write = mailboxFolder;
                         currentFolderInfo = folderInfo_Write;
                     }
                     catch { }
@@ -238,12 +238,12 @@ namespace NorreRen
                             iFoundFolder = subString.IndexOf('\\');
                             if (iFoundFolder != -1)
                             {
-                                string checkCurrentMailFolder = subString.Substring(0, iFoundFolder);
-                                FolderInfo cerCurrentMailFolder = folderInfo_Write.GetSubFolder(checkCurrentMailFolder);
-                                if (cerCurrentMailFolder == null)
-                                    folderInfo_Write = folderInfo_Write.AddSubFolder(checkCurrentMailFolder);
+                                string subfolderName = subString.Substring(0, iFoundFolder);
+                                FolderInfo existingFolder = folderInfo_Write.GetSubFolder(subfolderName);
+                                if (existingFolder == null)
+                                    folderInfo_Write = folderInfo_Write.AddSubFolder(subfolderName);
                                 else
-                                    folderInfo_Write = cerCurrentMailFolder;
+                                    folderInfo_Write = existingFolder;
                                 subString = subString.Remove(0, iFoundFolder + 1);
                             }
                             else
@@ -266,8 +266,8 @@ namespace NorreRen
                                         folderInfo_Write = currMailFolder;
                                         break;
                                     }
-                                    FolderInfo currenFolder = folderInfo_Write.AddSubFolder(subString);
-                                    folderInfo_Write = currenFolder;
+                                    FolderInfo plainFolder = folderInfo_Write.AddSubFolder(subString);
+                                    folderInfo_Write = plainFolder;
                                     break;
                                 }
                                 else

@@ -61,43 +61,43 @@ namespace NorreRen
                             {
                                
                                 folderInfo_Write = currentFolderInfo;
-                                string myStrCurrenetFolder = strCurrentFolder;
+                                string strRemainingPath = strCurrentFolder;
                                 int j = 1;
                                 while (j != -1)
                                 {
-                                    j = myStrCurrenetFolder.IndexOf('\\');
+                                    j = strRemainingPath.IndexOf('\\');
                                     if (j != -1)
                                     {
-                                        string subfolderName = myStrCurrenetFolder.Substring(0, j);
+                                        string subfolderName = strRemainingPath.Substring(0, j);
                                         Aspose.Email.Outlook.Pst.FolderInfo existingFolder = folderInfo_Write.GetSubFolder(subfolderName);
                                         if (existingFolder == null)
                                             folderInfo_Write = folderInfo_Write.AddSubFolder(subfolderName);
                                         else
                                             folderInfo_Write = existingFolder;
-                                        myStrCurrenetFolder = myStrCurrenetFolder.Remove(0, j + 1);
+                                        strRemainingPath = strRemainingPath.Remove(0, j + 1);
                                     }
                                     else
                                     {
-                                        Aspose.Email.Outlook.Pst.FolderInfo existingFolder = folderInfo_Write.GetSubFolder(myStrCurrenetFolder);
+                                        Aspose.Email.Outlook.Pst.FolderInfo existingFolder = folderInfo_Write.GetSubFolder(strRemainingPath);
                                         if (existingFolder == null)
                                         {
 
                                             if (folderInfo.ContainerClass.IndexOf("IPF.Note", 0) == 0)
                                             {
-                                                Aspose.Email.Outlook.Pst.FolderInfo note = folderInfo_Write.AddSubFolder(myStrCurrenetFolder, "IPF.Note");
+                                                Aspose.Email.Outlook.Pst.FolderInfo note = folderInfo_Write.AddSubFolder(strRemainingPath, "IPF.Note");
                                                 folderInfo_Write = note;
                                                 break;
                                             }
 
                                             if (folderInfo.ContainerClass == "IPF.Appointment")
                                             {
-                                                Aspose.Email.Outlook.Pst.FolderInfo appointment = folderInfo_Write.AddSubFolder(myStrCurrenetFolder, "IPF.Appointment");
+                                                Aspose.Email.Outlook.Pst.FolderInfo appointment = folderInfo_Write.AddSubFolder(strRemainingPath, "IPF.Appointment");
                                                 folderInfo_Write = appointment;
                                                 break;
                                             }
 
-                                            Aspose.Email.Outlook.Pst.FolderInfo nonet = folderInfo_Write.AddSubFolder(myStrCurrenetFolder);
-                                            folderInfo_Write = nonet;
+                                            Aspose.Email.Outlook.Pst.FolderInfo plainFolder = folderInfo_Write.AddSubFolder(strRemainingPath);
+                                            folderInfo_Write = plainFolder;
                                             break;
 
                                         }
@@ -126,8 +126,8 @@ namespace NorreRen
                             }
                             else
                             {
-                                Aspose.Email.Outlook.Pst.FolderInfo nonet = folderInfo_Write.AddSubFolder(folderName);
-                                folderInfo_Write = nonet;
+                                Aspose.Email.Outlook.Pst.FolderInfo plainFolder = folderInfo_Write.AddSubFolder(folderName);
+                                folderInfo_Write = plainFolder;
                             }
                         }
                     }
@@ -195,14 +195,14 @@ namespace NorreRen
                       
                         if (iSavingType == 4 && folderInfo.ContentCount > 0)
                         {
-                            String strFolderdata = string.Empty;
+                            String mboxName = string.Empty;
 
-                            int iourceasd = folderPath.LastIndexOf('\\');
-                            if (iourceasd != -1)
-                                strFolderdata = folderPath.Substring(iourceasd + 1);
+                            int iLastSlash = folderPath.LastIndexOf('\\');
+                            if (iLastSlash != -1)
+                                mboxName = folderPath.Substring(iLastSlash + 1);
 
-                            string mboxxfilename = folderPath + "\\" + strFolderdata + ".mbox";
-                            mboxwriter = new Aspose.Email.Formats.Mbox.MboxrdStorageWriter(mboxxfilename, false);
+                            string mboxFileName = folderPath + "\\" + mboxName + ".mbox";
+                            mboxwriter = new Aspose.Email.Formats.Mbox.MboxrdStorageWriter(mboxFileName, false);
                         }
 
                         int iCount = folderInfo.ContentCount;
@@ -233,9 +233,9 @@ namespace NorreRen
                                     Aspose.Email.Outlook.MapiMessage message = pst.ExtractMessage(messageInfo);
 
                                     // Interpret the message reported in the Personal Storage File
-                                    Aspose.Email.Outlook.MailMessageInterpretor intepretor = Aspose.Email.Outlook.MailMessageInterpretorFactory.Instance.GetIntepretor(message.MessageClass);
+                                    Aspose.Email.Outlook.MailMessageInterpretor interpretor = Aspose.Email.Outlook.MailMessageInterpretorFactory.Instance.GetIntepretor(message.MessageClass);
 
-                                    Aspose.Email.Mail.MailMessage mailMessage = intepretor.Interpret(message);
+                                    Aspose.Email.Mail.MailMessage mailMessage = interpretor.Interpret(message);
 
                                     if (iSavingType == 0)
                                     {
@@ -336,26 +336,26 @@ namespace NorreRen
                                                 if (File.Exists(tempmsgSave))
                                                     File.Delete(tempmsgSave);
 
-                                                byte[] bcdf = File.ReadAllBytes(strTempmsgSave);
+                                                byte[] htmlBytes = File.ReadAllBytes(strTempmsgSave);
 
 
                                                 Aspose.Email.Outlook.MapiMessage outlookmsg = Aspose.Email.Outlook.MapiMessage.FromMailMessage(mailMessage1);
 
-                                                string attachdfilesssss = string.Empty;
+                                                string attachmentNames = string.Empty;
 
                                                 foreach (Aspose.Email.Outlook.MapiAttachment attachment in outlookmsg.Attachments)
                                                 {
-                                                    string displayNameee = string.Empty;
+                                                    string displayName = string.Empty;
                                                     if (attachment.LongFileName != null)
-                                                        displayNameee = attachment.LongFileName;
+                                                        displayName = attachment.LongFileName;
                                                     else if (attachment.DisplayName != null)
-                                                        displayNameee = attachment.DisplayName;
+                                                        displayName = attachment.DisplayName;
                                                     else if (attachment.FileName != null)
-                                                        displayNameee = attachment.FileName;
-                                                    if (displayNameee.Length > 0)
+                                                        displayName = attachment.FileName;
+                                                    if (displayName.Length > 0)
                                                     {
-                                                        attachdfilesssss += displayNameee;
-                                                        attachdfilesssss += "; ";
+                                                        attachmentNames += displayName;
+                                                        attachmentNames += "; ";
                                                     }
                                                 }
 
@@ -407,13 +407,13 @@ namespace NorreRen
                                                 }
                                                 catch { }
 
-                                                if (attachdfilesssss.Length > 0)
-                                                    strBodyEncoding = strBodyEncoding + "\n<meta name=\"Email_Attachments\" content=\"" + attachdfilesssss.ToString() + "\">";
+                                                if (attachmentNames.Length > 0)
+                                                    strBodyEncoding = strBodyEncoding + "\n<meta name=\"Email_Attachments\" content=\"" + attachmentNames + "\">";
                                                 strBodyEncoding = strBodyEncoding + "\n</head>";
 
                                                 strBodyEncoding = strBodyEncoding + "\n<body>";
 
-                                                strBodyEncoding = strBodyEncoding + System.Text.Encoding.UTF8.GetString(bcdf);
+                                                strBodyEncoding = strBodyEncoding + System.Text.Encoding.UTF8.GetString(htmlBytes);
 
                                                 strBodyEncoding = strBodyEncoding + "</body>";
 
@@ -426,14 +426,14 @@ namespace NorreRen
                                     else if (iSavingType == 2)
                                     {
 
-                                        string subject_msggg = string.Empty;
+                                        string subject_eml = string.Empty;
                                         string strEmlSave = string.Empty;
-                                        subject_msggg = BuildMailFileName(mailMessage, iProcessed);
-                                        strEmlSave = folderPath + "\\" + subject_msggg + ".eml";
+                                        subject_eml = BuildMailFileName(mailMessage, iProcessed);
+                                        strEmlSave = folderPath + "\\" + subject_eml + ".eml";
                                         if (File.Exists(strEmlSave) || File.Exists(strEmlSave + ".txt"))
                                         {
                                             strEmlSave = string.Empty;
-                                            strEmlSave = folderPath + "\\" + subject_msggg + "_" + iProcessed + ".eml";
+                                            strEmlSave = folderPath + "\\" + subject_eml + "_" + iProcessed + ".eml";
                                         }
 
                                         try
@@ -470,12 +470,12 @@ namespace NorreRen
                                             if (File.Exists(tempmsgSave))
                                                 File.Delete(tempmsgSave);
 
-                                            byte[] bcdf = File.ReadAllBytes(strtemphtmlSave);
+                                            byte[] htmlBytes = File.ReadAllBytes(strtemphtmlSave);
 
 
                                             Aspose.Email.Outlook.MapiMessage outlookmsg = Aspose.Email.Outlook.MapiMessage.FromMailMessage(mailMessage1);
 
-                                            string attachdfilesssss = string.Empty;
+                                            string attachmentNames = string.Empty;
                                             foreach (Aspose.Email.Outlook.MapiAttachment attachment in outlookmsg.Attachments)
                                             {
 
@@ -490,8 +490,8 @@ namespace NorreRen
 
                                                 if (displayName.Length > 0)
                                                 {
-                                                    attachdfilesssss += displayName;
-                                                    attachdfilesssss += "; ";
+                                                    attachmentNames += displayName;
+                                                    attachmentNames += "; ";
                                                 }
                                             }
 
@@ -548,14 +548,14 @@ namespace NorreRen
 
                                             try
                                             {
-                                                if (attachdfilesssss.Length > 0)
-                                                    strBodyEncoding = strBodyEncoding + "\n<meta name=\"Email_Attachments\" content=\"" + attachdfilesssss.ToString() + "\">";
+                                                if (attachmentNames.Length > 0)
+                                                    strBodyEncoding = strBodyEncoding + "\n<meta name=\"Email_Attachments\" content=\"" + attachmentNames + "\">";
                                             }
                                             catch { }
 
                                             strBodyEncoding = strBodyEncoding + "\n</head>";
                                             strBodyEncoding = strBodyEncoding + "\n<body>";
-                                            strBodyEncoding = strBodyEncoding + System.Text.Encoding.UTF8.GetString(bcdf);
+                                            strBodyEncoding = strBodyEncoding + System.Text.Encoding.UTF8.GetString(htmlBytes);
                                             strBodyEncoding = strBodyEncoding + "</body>";
 
                                             File.WriteAllBytes(strtemphtmlSave, System.Text.Encoding.UTF8.GetBytes(strBodyEncoding));
@@ -668,12 +668,12 @@ namespace NorreRen
                                                 File.Delete(strtempemlSave);
 
 
-                                            byte[] bcdf = File.ReadAllBytes(strtemphtmlSave);
+                                            byte[] htmlBytes = File.ReadAllBytes(strtemphtmlSave);
 
 
                                             Aspose.Email.Outlook.MapiMessage outlookmsg = Aspose.Email.Outlook.MapiMessage.FromMailMessage(mailMessage1);
 
-                                            string attachdfilesssss = string.Empty;
+                                            string attachmentNames = string.Empty;
                                             foreach (Aspose.Email.Outlook.MapiAttachment attachment in outlookmsg.Attachments)
                                             {
                                                 
@@ -692,18 +692,17 @@ namespace NorreRen
                                                 string fiPath = folderPath + "\\" +    "attachments";
                                                 if (!System.IO.Directory.Exists(fiPath))
                                                     System.IO.Directory.CreateDirectory(fiPath);
-                                                string saveeee = fiPath + "\\" + displayName;
-                                                if (File.Exists(saveeee))
+                                                string attachmentPath = fiPath + "\\" + displayName;
+                                                if (File.Exists(attachmentPath))
                                                 {
-                                                    string displayNamecopy = iProcessed + "_" + displayName;
-                                                    displayName = displayNamecopy;
-                                                    saveeee = fiPath + "\\" + displayName;
+                                                    displayName = iProcessed + "_" + displayName;
+                                                    attachmentPath = fiPath + "\\" + displayName;
                                                 }
-                                                attachment.Save(saveeee);
+                                                attachment.Save(attachmentPath);
                                                 if (displayName.Length > 0)
                                                 {
-                                                    attachdfilesssss += displayName;
-                                                    attachdfilesssss += "; ";
+                                                    attachmentNames += displayName;
+                                                    attachmentNames += "; ";
                                                 }
                                             }
 
@@ -760,14 +759,14 @@ namespace NorreRen
 
                                             try
                                             {
-                                                if (attachdfilesssss.Length > 0)
-                                                    strBodyEncoding = strBodyEncoding + "\n<meta name=\"Email_Attachments\" content=\"" + attachdfilesssss.ToString() + "\">";
+                                                if (attachmentNames.Length > 0)
+                                                    strBodyEncoding = strBodyEncoding + "\n<meta name=\"Email_Attachments\" content=\"" + attachmentNames + "\">";
                                             }
                                             catch { }
 
                                             strBodyEncoding = strBodyEncoding + "\n</head>";
                                             strBodyEncoding = strBodyEncoding + "\n<body>";
-                                            strBodyEncoding = strBodyEncoding + System.Text.Encoding.UTF8.GetString(bcdf);
+                                            strBodyEncoding = strBodyEncoding + System.Text.Encoding.UTF8.GetString(htmlBytes);
                                             strBodyEncoding = strBodyEncoding + "</body>";
 
                                             mailMessage1.HtmlBody = strBodyEncoding;
@@ -816,12 +815,12 @@ namespace NorreRen
                                                 File.Delete(strtempemlSave);
 
 
-                                            byte[] bcdf = File.ReadAllBytes(strtemphtmlSave);
+                                            byte[] htmlBytes = File.ReadAllBytes(strtemphtmlSave);
 
 
                                             Aspose.Email.Outlook.MapiMessage outlookmsg = Aspose.Email.Outlook.MapiMessage.FromMailMessage(mailMessage1);
 
-                                            string attachdfilesssss = string.Empty;
+                                            string attachmentNames = string.Empty;
                                             foreach (Aspose.Email.Outlook.MapiAttachment attachment in outlookmsg.Attachments)
                                             {
                                                 
@@ -841,18 +840,17 @@ namespace NorreRen
                                                      "attachments"; 
                                                 if (!System.IO.Directory.Exists(fiPath))
                                                     System.IO.Directory.CreateDirectory(fiPath);
-                                                string saveeee = fiPath + "\\" + displayName;
-                                                if (File.Exists(saveeee))
+                                                string attachmentPath = fiPath + "\\" + displayName;
+                                                if (File.Exists(attachmentPath))
                                                 {
-                                                    string displayNamecopy = iProcessed + "_" + displayName;
-                                                    displayName = displayNamecopy;
-                                                    saveeee = fiPath + "\\" + displayName;
+                                                    displayName = iProcessed + "_" + displayName;
+                                                    attachmentPath = fiPath + "\\" + displayName;
                                                 }
-                                                attachment.Save(saveeee);
+                                                attachment.Save(attachmentPath);
                                                 if (displayName.Length > 0)
                                                 {
-                                                    attachdfilesssss += displayName;
-                                                    attachdfilesssss += "; ";
+                                                    attachmentNames += displayName;
+                                                    attachmentNames += "; ";
                                                 }
                                             }
 
@@ -909,14 +907,14 @@ namespace NorreRen
 
                                             try
                                             {
-                                                if (attachdfilesssss.Length > 0)
-                                                    strBodyEncoding = strBodyEncoding + "\n<meta name=\"Email_Attachments\" content=\"" + attachdfilesssss.ToString() + "\">";
+                                                if (attachmentNames.Length > 0)
+                                                    strBodyEncoding = strBodyEncoding + "\n<meta name=\"Email_Attachments\" content=\"" + attachmentNames + "\">";
                                             }
                                             catch { }
 
                                             strBodyEncoding = strBodyEncoding + "\n</head>";
                                             strBodyEncoding = strBodyEncoding + "\n<body>";
-                                            strBodyEncoding = strBodyEncoding + System.Text.Encoding.UTF8.GetString(bcdf);
+                                            strBodyEncoding = strBodyEncoding + System.Text.Encoding.UTF8.GetString(htmlBytes);
                                             strBodyEncoding = strBodyEncoding + "</body>";
 
                                             mailMessage1.HtmlBody = strBodyEncoding;
@@ -964,12 +962,12 @@ namespace NorreRen
                                                 File.Delete(strtempemlSave);
 
 
-                                            byte[] bcdf = File.ReadAllBytes(strtemphtmlSave);
+                                            byte[] htmlBytes = File.ReadAllBytes(strtemphtmlSave);
 
 
                                             Aspose.Email.Outlook.MapiMessage outlookmsg = Aspose.Email.Outlook.MapiMessage.FromMailMessage(mailMessage1);
 
-                                            string attachdfilesssss = string.Empty;
+                                            string attachmentNames = string.Empty;
                                             foreach (Aspose.Email.Outlook.MapiAttachment attachment in outlookmsg.Attachments)
                                             {
                                                
@@ -987,18 +985,17 @@ namespace NorreRen
                                                 string fiPath = folderPath + "\\" + "attachments"; 
                                                 if (!System.IO.Directory.Exists(fiPath))
                                                     System.IO.Directory.CreateDirectory(fiPath);
-                                                string saveeee = fiPath + "\\" + displayName;
-                                                if (File.Exists(saveeee))
+                                                string attachmentPath = fiPath + "\\" + displayName;
+                                                if (File.Exists(attachmentPath))
                                                 {
-                                                    string displayNamecopy = iProcessed + "_" + displayName;
-                                                    displayName = displayNamecopy;
-                                                    saveeee = fiPath + "\\" + displayName;
+                                                    displayName = iProcessed + "_" + displayName;
+                                                    attachmentPath = fiPath + "\\" + displayName;
                                                 }
-                                                attachment.Save(saveeee);
+                                                attachment.Save(attachmentPath);
                                                 if (displayName.Length > 0)
                                                 {
-                                                    attachdfilesssss += displayName;
-                                                    attachdfilesssss += "; ";
+                                                    attachmentNames += displayName;
+                                                    attachmentNames += "; ";
                                                 }
                                             }
 
@@ -1055,14 +1052,14 @@ namespace NorreRen
 
                                             try
                                             {
-                                                if (attachdfilesssss.Length > 0)
-                                                    strBodyEncoding = strBodyEncoding + "\n<meta name=\"Email_Attachments\" content=\"" + attachdfilesssss.ToString() + "\">";
+                                                if (attachmentNames.Length > 0)
+                                                    strBodyEncoding = strBodyEncoding + "\n<meta name=\"Email_Attachments\" content=\"" + attachmentNames + "\">";
                                             }
                                             catch { }
 
                                             strBodyEncoding = strBodyEncoding + "\n</head>";
                                             strBodyEncoding = strBodyEncoding + "\n<body>";
-                                            strBodyEncoding = strBodyEncoding + System.Text.Encoding.UTF8.GetString(bcdf);
+                                            strBodyEncoding = strBodyEncoding + System.Text.Encoding.UTF8.GetString(htmlBytes);
                                             strBodyEncoding = strBodyEncoding + "</body>";
 
                                             mailMessage1.HtmlBody = strBodyEncoding;
@@ -1100,7 +1097,7 @@ namespace NorreRen
                                     }
                                     else if (iSavingType == 9)
                                     {
-                                        string subject_msggg = string.Empty;
+                                        string subject_eml = string.Empty;
                                         string strEmlSave = string.Empty;
 
                                         if (bl_single_mbox)
@@ -1129,12 +1126,12 @@ namespace NorreRen
                                         }
                                         else
                                         {
-                                            subject_msggg = BuildMailFileName(mailMessage, iProcessed);
-                                        strEmlSave = folderPath + "\\" + subject_msggg + ".eml";
+                                            subject_eml = BuildMailFileName(mailMessage, iProcessed);
+                                        strEmlSave = folderPath + "\\" + subject_eml + ".eml";
                                         if (File.Exists(strEmlSave))
                                         {
                                             strEmlSave = string.Empty;
-                                            strEmlSave = folderPath + "\\" + subject_msggg + "_" + iProcessed + ".eml";
+                                            strEmlSave = folderPath + "\\" + subject_eml + "_" + iProcessed + ".eml";
                                         }
 
                                             try
@@ -1450,7 +1447,7 @@ namespace NorreRen
                                                     }
 
                                                     string sender = mailMessage1.From.ToString();
-                                                    string subjrct = mailMessage.Subject.ToString();
+                                                    string subject = mailMessage.Subject;
                                                     Domino.NotesStream stream = notesSession.CreateStream();
                                                     Domino.NotesDocument document = mailDatabase.CreateDocument();
                                                     // "Form"
@@ -1459,7 +1456,7 @@ namespace NorreRen
                                                     }
                                                     Domino.NotesMIMEEntity mimeEntity = document.CreateMIMEEntity("Body");
                                                     Domino.NotesMIMEHeader mimeHeader0 = mimeEntity.CreateHeader("Subject");
-                                                    mimeHeader0.SetHeaderVal(subjrct);
+                                                    mimeHeader0.SetHeaderVal(subject);
                                                     Domino.NotesMIMEHeader Notesmimeheader1 = mimeEntity.CreateHeader("SendTo");
                                                     bool bl2 = Notesmimeheader1.SetHeaderVal(mailMessage.To.ToString());
                                                     bool bl1 = mimeEntity.CreateHeader("From").SetHeaderVal(sender);
