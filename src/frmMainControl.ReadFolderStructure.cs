@@ -359,13 +359,7 @@ namespace NorreRen
                                                     }
                                                 }
 
-                                                String strBodyEncoding = string.Empty;
-                                                string strBodyEncoding1 = string.Empty;
-
-                                                try { strBodyEncoding1 = "UTF-8"; }
-                                                catch { }
-
-                                                strBodyEncoding = "<head>\n<meta content=\"text/html; charset=" + strBodyEncoding1 + "\" http-equiv=Content-Type>";
+                                                String strBodyEncoding = "<head>\n<meta content=\"text/html; charset=UTF-8\" http-equiv=Content-Type>";
 
 
                                                 try
@@ -496,13 +490,7 @@ namespace NorreRen
                                             }
 
 
-                                            String strBodyEncoding = string.Empty;
-                                            string strBodyEncoding1 = string.Empty;
-                                            try
-                                            { strBodyEncoding1 = "UTF-8"; }
-                                            catch { }
-
-                                            strBodyEncoding = "<head>\n<meta content=\"text/html; charset=" + strBodyEncoding1 + "\" http-equiv=Content-Type>";
+                                            String strBodyEncoding = "<head>\n<meta content=\"text/html; charset=UTF-8\" http-equiv=Content-Type>";
 
                                      
                                             try
@@ -707,13 +695,7 @@ namespace NorreRen
                                             }
 
 
-                                            String strBodyEncoding = string.Empty;
-                                            string strBodyEncoding1 = string.Empty;
-                                            try
-                                            { strBodyEncoding1 = "UTF-8"; }
-                                            catch { }
-
-                                            strBodyEncoding = "<head>\n<meta content=\"text/html; charset=" + strBodyEncoding1 + "\" http-equiv=Content-Type>";
+                                            String strBodyEncoding = "<head>\n<meta content=\"text/html; charset=UTF-8\" http-equiv=Content-Type>";
 
                                          
                                             try
@@ -855,13 +837,7 @@ namespace NorreRen
                                             }
 
 
-                                            String strBodyEncoding = string.Empty;
-                                            string strBodyEncoding1 = string.Empty;
-                                            try
-                                            { strBodyEncoding1 = "UTF-8"; }
-                                            catch { }
-
-                                            strBodyEncoding = "<head>\n<meta content=\"text/html; charset=" + strBodyEncoding1 + "\" http-equiv=Content-Type>";
+                                            String strBodyEncoding = "<head>\n<meta content=\"text/html; charset=UTF-8\" http-equiv=Content-Type>";
 
                                             
                                             try
@@ -1000,13 +976,7 @@ namespace NorreRen
                                             }
 
 
-                                            String strBodyEncoding = string.Empty;
-                                            string strBodyEncoding1 = string.Empty;
-                                            try
-                                            { strBodyEncoding1 = "UTF-8"; }
-                                            catch { }
-
-                                            strBodyEncoding = "<head>\n<meta content=\"text/html; charset=" + strBodyEncoding1 + "\" http-equiv=Content-Type>";
+                                            String strBodyEncoding = "<head>\n<meta content=\"text/html; charset=UTF-8\" http-equiv=Content-Type>";
 
 
                                             try
