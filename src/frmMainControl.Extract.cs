@@ -661,8 +661,6 @@ namespace NorreRen
             }
         }
 
-        #region XHtmlGz
-
         /// <summary>
         /// Runs the same extraction as the other Extract methods with mode 9, then packs each
         /// extracted folder into a .tgz next to it. The folder is deleted only after its archive is
@@ -790,7 +788,6 @@ namespace NorreRen
             }
 
         }
-        #endregion
 
         /// <summary>
         /// Same flow with mode 3.

@@ -169,7 +169,7 @@ namespace NorreRen
         }
 
         /// <summary>
-        /// Controlla se la dimensione massima del file pst è rispettata
+        /// Checks that the PST file keeps within the chosen size, and past it goes on in a new file
         /// </summary>
         public void CheckPstSize(ref FolderInfo folderInfo_Write, string strTreePath, string strCurrentFolder, FolderInfo folderInfo)
         {

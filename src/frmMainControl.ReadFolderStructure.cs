@@ -6,12 +6,8 @@ using System.Windows.Forms;
 using System.Media;
 using System.Runtime.InteropServices;
 
-#region FromHere
-
 namespace NorreRen
 {
-    #region partial
-
     public partial class frmMainControl : System.Windows.Forms.Form
     {
         public void ReadFolderStructure(int iSavingType, Aspose.Email.Outlook.Pst.FolderInfo folderInfo, Aspose.Email.Outlook.Pst.PersonalStorage pst, Aspose.Email.Outlook.Pst.FolderInfo folderInfo_Write, string folderPath, string strTreePath, string strCurrentFolder)
@@ -1517,8 +1513,4 @@ namespace NorreRen
             return name;
         }
     }
-        
-      #endregion
-    }
-
-#endregion
+}
