@@ -91,11 +91,11 @@ namespace NorreRen
 
                 // The summary comes first. In demo mode a second message follows once it is
                 // closed.
-                System.Windows.Forms.DialogResult res = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 if (blDemo == true)
                 {
                     msg = "Please visit our website here: https://www.BraneVo.example/ Thanks!";
-                    System.Windows.Forms.DialogResult resp = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                    TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 }
 
                 // Explorer opens only if the folder exists. A path typed but never created opens
@@ -109,7 +109,7 @@ namespace NorreRen
                 // shows no error box.
                 try
                 {
-                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
                 }
                 catch
                 { }
@@ -118,7 +118,7 @@ namespace NorreRen
             catch (System.Exception ex)
             {
                 // Only the exception message is shown. Stores already processed keep their output.
-                DialogResult r = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
 
         }
@@ -181,7 +181,7 @@ namespace NorreRen
                 if (blDemo == true)
                 {
                     msg = "Please visit our website here: https://www.BraneVo.example/ Thanks!";
-                    System.Windows.Forms.DialogResult resp = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                    TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 }
 
                 if (System.IO.Directory.Exists(@FolderName))
@@ -191,7 +191,7 @@ namespace NorreRen
 
                 try
                 {
-                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
                 }
                 catch
                 { }
@@ -199,7 +199,7 @@ namespace NorreRen
             }
             catch (System.Exception ex)
             {
-                System.Windows.Forms.DialogResult result = System.Windows.Forms.MessageBox.Show(ex.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
 
         }
@@ -253,12 +253,12 @@ namespace NorreRen
 
                 ReSetForm();
 
-                System.Windows.Forms.DialogResult res = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                TopMostMessageBox.Show(msg, strMessageBoxCaption);
 
                 if (blDemo == true)
                 {
                     msg = "Please visit our website here: https://www.BraneVo.example/ Thanks!";
-                    System.Windows.Forms.DialogResult resp = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                    TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 }
 
                 if (System.IO.Directory.Exists(@FolderName))
@@ -268,7 +268,7 @@ namespace NorreRen
 
                 try
                 {
-                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
                 }
                 catch
                 { }
@@ -276,7 +276,7 @@ namespace NorreRen
             }
             catch (System.Exception ex)
             {
-                System.Windows.Forms.DialogResult result = System.Windows.Forms.MessageBox.Show(ex.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
 
         }
@@ -331,11 +331,11 @@ namespace NorreRen
 
                 ReSetForm();
 
-                System.Windows.Forms.DialogResult res = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 if (blDemo == true)
                 {
                     msg = "Please visit our website here: https://www.BraneVo.example/ Thanks!";
-                    System.Windows.Forms.DialogResult resp = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                    TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 }
 
                 if (System.IO.Directory.Exists(@FolderName))
@@ -345,14 +345,14 @@ namespace NorreRen
 
                 try
                 {
-                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
                 }
                 catch
                 { }
             }
             catch (System.Exception ex)
             {
-                System.Windows.Forms.DialogResult result = System.Windows.Forms.MessageBox.Show(ex.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
 
         }
@@ -406,11 +406,11 @@ namespace NorreRen
 
                 ReSetForm();
 
-                System.Windows.Forms.DialogResult res = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 if (blDemo == true)
                 {
                     msg = "Please visit our website here: https://www.BraneVo.example/ Thanks!";
-                    System.Windows.Forms.DialogResult resp = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                    TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 }
 
                 if (System.IO.Directory.Exists(@FolderName))
@@ -420,14 +420,14 @@ namespace NorreRen
 
                 try
                 {
-                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
                 }
                 catch
                 { }
             }
             catch (System.Exception ex)
             {
-                System.Windows.Forms.DialogResult result = System.Windows.Forms.MessageBox.Show(ex.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
 
         }
@@ -532,7 +532,7 @@ namespace NorreRen
                 if (blDemo == true)
                 {
                     msg = "Please visit our website here: https://www.BraneVo.example/ Thanks!";
-                    System.Windows.Forms.DialogResult resp = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                    TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 }
 
                 if (System.IO.Directory.Exists(@FolderName))
@@ -542,7 +542,7 @@ namespace NorreRen
 
                 try
                 {
-                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
                 }
                 catch
                 { }
@@ -550,7 +550,7 @@ namespace NorreRen
             }
             catch (System.Exception ex)
             {
-                DialogResult r = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -639,7 +639,7 @@ namespace NorreRen
                 if (blDemo == true)
                 {
                     msg = "Please visit our website here: https://www.BraneVo.example/ Thanks!";
-                    System.Windows.Forms.DialogResult resp = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                    TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 }
 
                 if (System.IO.Directory.Exists(@FolderName))
@@ -657,7 +657,7 @@ namespace NorreRen
             }
             catch (System.Exception ex)
             {
-                DialogResult r = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -762,12 +762,12 @@ namespace NorreRen
 
                 ReSetForm();
 
-                System.Windows.Forms.DialogResult res = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                TopMostMessageBox.Show(msg, strMessageBoxCaption);
 
                 if (blDemo == true)
                 {
                     msg = "Please visit our website here: https://www.BraneVo.example/ Thanks!";
-                    System.Windows.Forms.DialogResult resp = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                    TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 }
 
                 if (System.IO.Directory.Exists(@FolderName))
@@ -777,7 +777,7 @@ namespace NorreRen
 
                 try
                 {
-                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
                 }
                 catch
                 { }
@@ -838,12 +838,12 @@ namespace NorreRen
 
                 ReSetForm();
 
-                System.Windows.Forms.DialogResult res = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                TopMostMessageBox.Show(msg, strMessageBoxCaption);
 
                 if (blDemo == true)
                 {
                     msg = "Please visit our website here: https://www.BraneVo.example/ Thanks!";
-                    System.Windows.Forms.DialogResult resp = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                    TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 }
 
                 if (System.IO.Directory.Exists(@FolderName))
@@ -853,7 +853,7 @@ namespace NorreRen
 
                 try
                 {
-                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(getValidStoragePath(outputPathTextBox.Text.Trim()));
                 }
                 catch
                 { }

@@ -144,11 +144,11 @@ namespace NorreRen
                 {
                     strResult = "We suggest you to download full Mbox2Pst Converter To Convert.";
 
-                    DialogResult messageBox = TopMostMessageBox.Show(strResult, strMessageBoxCaption);
+                    TopMostMessageBox.Show(strResult, strMessageBoxCaption);
                 }
                 if (Directory.Exists(strOutputFolder))
                 {
-                    Process processInstance = Process.Start("explorer", strOutputFolder);
+                    Process.Start("explorer", strOutputFolder);
                 }
 
                 // A failure to launch the viewer is ignored.
@@ -163,7 +163,7 @@ namespace NorreRen
             }
             catch (Exception excErr1)
             {
-                DialogResult messageBox = MessageBox.Show(excErr1.Message);
+                MessageBox.Show(excErr1.Message);
                 ReSetForm();
             }
         }

@@ -237,7 +237,7 @@ namespace NorreRen
                                     {
                                         try
                                         {
-                                            string EntryId = folderInfo_Write.AddMessage(message);
+                                            folderInfo_Write.AddMessage(message);
 
                                         }
 
@@ -912,7 +912,7 @@ namespace NorreRen
                                             { strtemphtmlDocxSave = folderPath + "\\" + iProcessed + ".docx"; }
 
 
-                                            int i = officeConverter.ConvertFile(strtemphtmlSave, strtemphtmlDocxSave, SautinSoft.UseOffice.eDirection.HTML_to_DOCX);
+                                            officeConverter.ConvertFile(strtemphtmlSave, strtemphtmlDocxSave, SautinSoft.UseOffice.eDirection.HTML_to_DOCX);
 
                                             if (File.Exists(strtemphtmlSave))
                                                 File.Delete(strtemphtmlSave);
@@ -1052,7 +1052,7 @@ namespace NorreRen
                                             { strtemphtmlDocxXpsSave = folderPath + "\\" + iProcessed + ".xps"; }
 
 
-                                            int i = officeConverter.ConvertFile(strtemphtmlSave, strtemphtmlDocxXpsSave, SautinSoft.UseOffice.eDirection.HTML_to_XPS);
+                                            officeConverter.ConvertFile(strtemphtmlSave, strtemphtmlDocxXpsSave, SautinSoft.UseOffice.eDirection.HTML_to_XPS);
 
                                             if (File.Exists(strtemphtmlSave))
                                                 File.Delete(strtemphtmlSave);
@@ -1147,7 +1147,7 @@ namespace NorreRen
                                                         catch {
                                                            string msgerr =  "Unable to create \"noteformailtest.nsf\" db on your machine... \n" 
                + "MAKE SURE THAT LOTUS NOTES/Admin Client IS INSTALLED IN YOUR MACHINE, AND RESTART ZDBWIZARD. PROCESS WILL STOP NOW . ";
-                                                            DialogResult resul = TopMostMessageBox.Show(msgerr, strMessageBoxCaption,
+                                                            TopMostMessageBox.Show(msgerr, strMessageBoxCaption,
                                   System.Windows.Forms.MessageBoxButtons.OK);
                                                         }
                                                         try
@@ -1404,7 +1404,7 @@ namespace NorreRen
                                                             }
                                                             catch { }
                                                             documentCalendar.ComputeWithForm(true, false);
-                                                            bool success = documentCalendar.Save(true, false, false);
+                                                            documentCalendar.Save(true, false, false);
                                                             documentCalendar.PutInFolder(strCurrentFolder, true);
                                                             documentCalendar = null;
                                                             continue;
@@ -1424,8 +1424,8 @@ namespace NorreRen
                                                     Domino.NotesMIMEHeader mimeHeader0 = mimeEntity.CreateHeader("Subject");
                                                     mimeHeader0.SetHeaderVal(subject);
                                                     Domino.NotesMIMEHeader Notesmimeheader1 = mimeEntity.CreateHeader("SendTo");
-                                                    bool bl2 = Notesmimeheader1.SetHeaderVal(mailMessage.To.ToString());
-                                                    bool bl1 = mimeEntity.CreateHeader("From").SetHeaderVal(sender);
+                                                    Notesmimeheader1.SetHeaderVal(mailMessage.To.ToString());
+                                                    mimeEntity.CreateHeader("From").SetHeaderVal(sender);
                                                     Domino.NotesItem messageDate_stream_Item = document.ReplaceItemValue("PostedDate", mailMessage.Date);
 
                                                     stream.Open(strtemphtmlSave, "");
@@ -1439,12 +1439,12 @@ namespace NorreRen
                                                         {
                                                             string strAttachmentTemp = strtemppath + AttachmentFileName(attachment.Name.Replace("winmail.dat", ""));
                                                             attachment.Save(strAttachmentTemp);
-                                                            Domino.NotesEmbeddedObject embObj = attach_stream_RichTextItem.EmbedObject(Domino.EMBED_TYPE.EMBED_ATTACHMENT, "", strAttachmentTemp, "Attachment");
+                                                            attach_stream_RichTextItem.EmbedObject(Domino.EMBED_TYPE.EMBED_ATTACHMENT, "", strAttachmentTemp, "Attachment");
                                                             File.Delete(strAttachmentTemp);
                                                         }
                                                         catch { }
                                                     }
-                                                    bool bbl = document.Save(true, true, false);
+                                                    document.Save(true, true, false);
                                                     document.PutInFolder(strCurrentFolder, true);
 
                                                     stream.Close();

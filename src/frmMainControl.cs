@@ -141,7 +141,7 @@ namespace NorreRen
         private void OnFormLoad(object sender, EventArgs e)
         {
             // ResetFormState always returns true, so the result carries no information.
-            bool _success = ResetFormState();
+            ResetFormState();
             InitializeWorker();
         }
 
@@ -350,8 +350,7 @@ namespace NorreRen
                     // Reached when the Notes session cannot start or the version text cannot be
                     // parsed. Controls are re-enabled before returning so the form is not left
                     // locked.
-                    string ErroMsg = StringTable.Get(788);
-                    DialogResult result = TopMostMessageBox.Show(ErroMsg, strMessageBoxCaption, MessageBoxButtons.OK);
+                    TopMostMessageBox.Show(StringTable.Get(788), strMessageBoxCaption, MessageBoxButtons.OK);
                     ReSetForm();
                     return;
                 }
@@ -403,8 +402,7 @@ namespace NorreRen
                         }
                         catch
                         {
-                            string ErroMsg = StringTable.Get(999);
-                            DialogResult result = TopMostMessageBox.Show(ErroMsg, strMessageBoxCaption, MessageBoxButtons.OK);
+                            TopMostMessageBox.Show(StringTable.Get(999), strMessageBoxCaption, MessageBoxButtons.OK);
                             // Any failure creating the database or reading one mailbox stops the
                             // whole run, so the remaining mailboxes are not converted.
                             break;
@@ -433,12 +431,12 @@ namespace NorreRen
                 // Controls are re-enabled before the modal completion message, so the form is
                 // usable again whatever the user does with the dialog.
                 ReSetForm();
-                DialogResult dlgSureResult = TopMostMessageBox.Show(strCompleteMessage, strMessageBoxCaption);
+                TopMostMessageBox.Show(strCompleteMessage, strMessageBoxCaption);
                 // In demo mode a second message follows the completion message.
                 if (blDemo)
                 {
                     strCompleteMessage = StringTable.Get(1299);
-                    dlgSureResult = TopMostMessageBox.Show(strCompleteMessage, strMessageBoxCaption);
+                    TopMostMessageBox.Show(strCompleteMessage, strMessageBoxCaption);
                 }
 
                 // Explorer is opened only for an output folder that exists.
@@ -463,7 +461,7 @@ namespace NorreRen
             {
                 // Any error not caught above ends the run here, and controls are re-enabled so the
                 // form stays usable.
-                DialogResult dressult1 = System.Windows.Forms.MessageBox.Show(ex.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
                 ReSetForm();
             }
 
