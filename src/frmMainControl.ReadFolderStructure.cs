@@ -1158,7 +1158,7 @@ namespace NorreRen
                                                                 Domino.NotesDocument doc = contactDatabase.CreateDocument();
                                                                 // "First&Last Name"
                                                                 {
-                                                                    Domino.NotesItem item_item = doc.ReplaceItemValue("Form", "Person");
+                                                                    Domino.NotesItem formitem = doc.ReplaceItemValue("Form", "Person");
                                                                     Domino.NotesItem item_type = doc.ReplaceItemValue("Type", "Person");
                                                                     try
                                                                     {
@@ -1285,19 +1285,19 @@ namespace NorreRen
                                                                     //"HState"
                                                                     try
                                                                     {
-                                                                        Domino.NotesItem hjobstateitem = doc.ReplaceItemValue("HState", contact.PhysicalAddresses.HomeAddress.StateOrProvince);
+                                                                        Domino.NotesItem hstateitem = doc.ReplaceItemValue("HState", contact.PhysicalAddresses.HomeAddress.StateOrProvince);
                                                                     }
                                                                     catch { }
                                                                     //"HStreetAddress"           
                                                                     try
                                                                     {
-                                                                        Domino.NotesItem hhomestreetaddressitem = doc.ReplaceItemValue("HStreetAddress", contact.PhysicalAddresses.HomeAddress.Street);
+                                                                        Domino.NotesItem hstreetaddressitem = doc.ReplaceItemValue("HStreetAddress", contact.PhysicalAddresses.HomeAddress.Street);
                                                                     }
                                                                     catch { }
                                                                     //"HomeFax"
                                                                     try
                                                                     {
-                                                                        Domino.NotesItem homfaxitem = doc.ReplaceItemValue("HomeFax", contact.ElectronicAddresses.HomeFax.FaxNumber);
+                                                                        Domino.NotesItem homefaxitem = doc.ReplaceItemValue("HomeFax", contact.ElectronicAddresses.HomeFax.FaxNumber);
                                                                     }
                                                                     catch { }
 
@@ -1335,13 +1335,13 @@ namespace NorreRen
 
                                                             //"Form"
                                                             {
-                                                                Domino.NotesItem formmm_Calendar_Item = documentCalendar.ReplaceItemValue("Form", "Calendar");
+                                                                documentCalendar.ReplaceItemValue("Form", "Calendar");
                                                             }
 
                                                             //"Type"
                                                             try
                                                             {
-                                                                Domino.NotesItem formmmType_Calendar_Item = documentCalendar.ReplaceItemValue("Type", "Appointment");
+                                                                documentCalendar.ReplaceItemValue("Type", "Appointment");
                                                             }
                                                             catch { }
 
@@ -1352,13 +1352,13 @@ namespace NorreRen
 
 
                                                                 {
-                                                                    Domino.NotesItem appointmentDateTime_Calendar_Item = documentCalendar.ReplaceItemValue("StartDateTime", datetime1);
+                                                                    documentCalendar.ReplaceItemValue("StartDateTime", datetime1);
 
-                                                                    Domino.NotesItem startdate_Calendar_Item = documentCalendar.ReplaceItemValue("StartDate", datetime1);
+                                                                    documentCalendar.ReplaceItemValue("StartDate", datetime1);
 
-                                                                    Domino.NotesItem starttime_Calendar_Item = documentCalendar.ReplaceItemValue("StartTime", datetime1);
+                                                                    documentCalendar.ReplaceItemValue("StartTime", datetime1);
 
-                                                                    Domino.NotesItem AppointmentDate_Calendar_Item = documentCalendar.ReplaceItemValue("AppointmentDate", datetime1);
+                                                                    documentCalendar.ReplaceItemValue("AppointmentDate", datetime1);
                                                                 }
                                                             }
                                                             catch { }
@@ -1366,7 +1366,7 @@ namespace NorreRen
                                                             try
                                                             {
                                                                 DateTime datetime2 = Convert.ToDateTime(Calendar.EndDate);
-                                                                Domino.NotesItem enddatetime_Calendar_Item = documentCalendar.ReplaceItemValue("EndDateTime", datetime2);
+                                                                documentCalendar.ReplaceItemValue("EndDateTime", datetime2);
                                                             }
                                                             catch { }
 
@@ -1374,7 +1374,7 @@ namespace NorreRen
 
                                                             try
                                                             {
-                                                                Domino.NotesItem subject_Calendar_Item = documentCalendar.ReplaceItemValue("Subject", Calendar.Subject);
+                                                                documentCalendar.ReplaceItemValue("Subject", Calendar.Subject);
                                                             }
                                                             catch { }
 
@@ -1382,24 +1382,24 @@ namespace NorreRen
 
                                                             try
                                                             {
-                                                                Domino.NotesItem location_Calendar_Item = documentCalendar.ReplaceItemValue("Location", Calendar.Location);
+                                                                documentCalendar.ReplaceItemValue("Location", Calendar.Location);
                                                             }
                                                             catch { }
                                                             try
                                                             {
-                                                                Domino.NotesItem categories_Calendar_Item = documentCalendar.ReplaceItemValue("Categories", "");
+                                                                documentCalendar.ReplaceItemValue("Categories", "");
                                                             }
                                                             catch { }
                                                             try
                                                             {
-                                                                Domino.NotesItem description_Calendar_Item = documentCalendar.ReplaceItemValue("Description", "");
+                                                                documentCalendar.ReplaceItemValue("Description", "");
                                                             }
                                                             catch { }
                                                             
 
                                                             try
                                                             {
-                                                                Domino.NotesItem Body_Calendar_Item = documentCalendar.ReplaceItemValue("Body", Calendar.Body);
+                                                                documentCalendar.ReplaceItemValue("Body", Calendar.Body);
 
                                                             }
                                                             catch { }
@@ -1418,15 +1418,13 @@ namespace NorreRen
                                                     Domino.NotesDocument document = mailDatabase.CreateDocument();
                                                     // "Form"
                                                     {
-                                                        Domino.NotesItem messageFormmm_stream_Item = document.ReplaceItemValue("Form", "Memo");
+                                                        document.ReplaceItemValue("Form", "Memo");
                                                     }
                                                     Domino.NotesMIMEEntity mimeEntity = document.CreateMIMEEntity("Body");
-                                                    Domino.NotesMIMEHeader mimeHeader0 = mimeEntity.CreateHeader("Subject");
-                                                    mimeHeader0.SetHeaderVal(subject);
-                                                    Domino.NotesMIMEHeader Notesmimeheader1 = mimeEntity.CreateHeader("SendTo");
-                                                    Notesmimeheader1.SetHeaderVal(mailMessage.To.ToString());
+                                                    mimeEntity.CreateHeader("Subject").SetHeaderVal(subject);
+                                                    mimeEntity.CreateHeader("SendTo").SetHeaderVal(mailMessage.To.ToString());
                                                     mimeEntity.CreateHeader("From").SetHeaderVal(sender);
-                                                    Domino.NotesItem messageDate_stream_Item = document.ReplaceItemValue("PostedDate", mailMessage.Date);
+                                                    document.ReplaceItemValue("PostedDate", mailMessage.Date);
 
                                                     stream.Open(strtemphtmlSave, "");
                                                     mimeEntity.SetContentFromBytes(stream, "text/html", 0);
